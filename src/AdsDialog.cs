@@ -52,8 +52,8 @@ public class AdsDialog : Dialog
 			// Coins are granted only for Finished; Failed and Skipped pay nothing.
 			GameManager.Data.AddCoins(this.videoPrice);
 			ISSingleton<GameManager>.Instance.Save();
-			MessengerPattern.Messenger.Invoke(Events.OnAdsShowed, new object[0]);
-			MessengerPattern.Messenger.Invoke(Events.OnUIUpdated, new object[0]);
+			Messenger.Invoke(Events.OnAdsShowed, new object[0]);
+			Messenger.Invoke(Events.OnUIUpdated, new object[0]);
 			break;
 		}
 	}

@@ -72,8 +72,8 @@ public class CloudDialog : Dialog
 						if (suc)
 						{
 							Toast.Show(Singleton<LocalizationService>.Instance.GetTextByKey(loadedTextKey));
-							MessengerPattern.Messenger.Invoke(Events.OnUIUpdated);
-							MessengerPattern.Messenger.Invoke(Events.OnPlayerSkinSelected);
+							Messenger.Invoke(Events.OnUIUpdated);
+							Messenger.Invoke(Events.OnPlayerSkinSelected);
 						}
 					});
 				}

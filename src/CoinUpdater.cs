@@ -11,12 +11,12 @@ public class CoinUpdater : MonoBehaviour
 
 	private void Awake()
 	{
-		MessengerPattern.Messenger.RegisterAll(this);
+		Messenger.RegisterAll(this);
 		this.text = base.GetComponent<Text>();
 		this.OnUIUpdated();
 	}
 
-	[MessengerPattern.Messenger.Handler(Events.OnUIUpdated, false)]
+	[Messenger.Handler(Events.OnUIUpdated, false)]
 	private void OnUIUpdated()
 	{
 		this.text.text = GameManager.Data.main.coins.ToString();

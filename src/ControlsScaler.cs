@@ -4,11 +4,11 @@ public class ControlsScaler : MonoBehaviour
 {
 	private void Awake()
 	{
-		MessengerPattern.Messenger.RegisterAll(this);
+		Messenger.RegisterAll(this);
 		this.OnSettingsUpdated();
 	}
 
-	[MessengerPattern.Messenger.Handler(Events.OnSettingsUpdated, false)]
+	[Messenger.Handler(Events.OnSettingsUpdated, false)]
 	private void OnSettingsUpdated()
 	{
 		// Slider value maps to scale 0.5 + v / 8; for example v = 4 gives 1.0.

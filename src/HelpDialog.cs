@@ -45,7 +45,7 @@ public class HelpDialog : Dialog
 			break;
 		case MyAds.Result.Finished:
 			// Help is granted only when the ad finishes.
-			MessengerPattern.Messenger.Invoke(Events.OnHelpActivated, new object[0]);
+			Messenger.Invoke(Events.OnHelpActivated, new object[0]);
 			break;
 		}
 	}

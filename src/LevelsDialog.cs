@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Messenger = MessengerPattern.Messenger;
 
 /// <summary>
 /// Level list whose scrolling is disabled while the dialog animates.

@@ -58,7 +58,7 @@ public class SettingsDialog : Dialog
 	{
 		GameManager.Data.settings.controlsScale = this.controlsSlider.value;
 		// Listeners such as ControlsScaler react live to this message.
-		MessengerPattern.Messenger.Invoke(Events.OnSettingsUpdated, new object[0]);
+		Messenger.Invoke(Events.OnSettingsUpdated, new object[0]);
 	}
 
 	public void LanguageChanged(string language)
@@ -77,13 +77,13 @@ public class SettingsDialog : Dialog
 	public void DistiortionToggleChanged(bool state)
 	{
 		GameManager.Data.settings.distortion = state;
-		MessengerPattern.Messenger.Invoke(Events.OnSettingsUpdated, new object[0]);
+		Messenger.Invoke(Events.OnSettingsUpdated, new object[0]);
 	}
 
 	public void SkinTrailToggleChanged(bool state)
 	{
 		GameManager.Data.settings.skinEffects = state;
-		MessengerPattern.Messenger.Invoke(Events.OnSettingsUpdated, new object[0]);
+		Messenger.Invoke(Events.OnSettingsUpdated, new object[0]);
 	}
 
 	public void RestorePurchasesClicked()

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Messenger = MessengerPattern.Messenger;
 using CnControls;
 
 /// <summary>

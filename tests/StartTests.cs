@@ -1,14 +1,95 @@
+using System.IO;
+using System.Linq;
 using UnityEngine;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
+/// <summary>J1 start and J2 scene change.</summary>
 public class StartTests
 {
+	static string Coins() => GameObject.Find("Coins").GetComponent<Text>().text;
+
+	static string[] Levels() => Object.FindObjectsOfType<LevelItem>()
+		.Select(i => i.isEnable ? i.transform.Find("Index").GetComponent<Text>().text : "locked").ToArray();
+
+	static void GoHome()
+	{
+		World.Load(Constants.Scenes.sceneLoader);
+		Engine.Advance(1);
+	}
+
 	[Fact]
-	public void HomeShowsLevels()
+	public void FirstRunShowsDefaultsThenTheSaveFile()
 	{
 		World.Start();
-		World.Load(Constants.Scenes.sceneLoader);
-		Engine.Advance(2);
-		Assert.Equal("Home", UnityEngine.SceneManagement.SceneManager.GetActiveScene().name);
+		GoHome();
+		Assert.Equal("Home", SceneManager.GetActiveScene().name);
+		Assert.Equal("0", Coins());
+		Assert.Equal(new[] { "1", "locked" }, Levels());
+		Assert.False(Social.localUser.authenticated);
+
+		// An older save without the tutorial and controls keys, with cloud on.
+		File.WriteAllText(Path.Combine(Application.persistentDataPath, "data.bin"),
+			"{\"main\":{\"coins\":250,\"current_skin\":1,\"unlocked_levels\":[{\"id\":1},{\"id\":2}],\"unlocked_skins\":[{\"id\":1}],\"unlocked_chests\":[]},\"settings\":{\"enable_cloud\":true}}");
+		var path = Application.persistentDataPath;
+		Engine.Reset();
+		Application.persistentDataPath = path;
+		Scenes.AddMenus();
+		var manager = Scenes.Start();
+		var mesh = new GameObject("MeshCoins", typeof(TextMesh)).AddComponent<MeshCoinUpdater>();
+		Assert.Equal("250", mesh.GetComponent<TextMesh>().text);
+		Assert.True(manager.data.main.tutorial);
+		Assert.Equal(4, manager.data.settings.controlsScale);
+		Assert.True(Social.localUser.authenticated);
+		GoHome();
+		Assert.Equal("250", Coins());
+		Assert.Equal(new[] { "1", "2" }, Levels());
+
+		// Showing the level list refreshes what Home shows.
+		manager.data.main.coins = 7;
+		manager.data.main.levels.RemoveAt(1);
+		DialogSystem.Instance.GetDialog<LevelsDialog>().Show();
+		Assert.Equal("7", Coins());
+		Assert.Equal(new[] { "1", "locked" }, Levels());
+	}
+
+	[Fact]
+	public void SceneLoaderLoadsTheMailedSceneAndMailIsClearedOnUnload()
+	{
+		World.Start();
+		GameObject built = null;
+		Engine.AddScene("L1", () => built = new GameObject("Level"));
+		GoHome();
+		var items = Object.FindObjectsOfType<LevelItem>();
+		items.Single(i => !i.isEnable).OnLevelItemClicked();
+		Engine.Frame();
+		Assert.Equal("Home", SceneManager.GetActiveScene().name);
+
+		items.Single(i => i.isEnable).OnLevelItemClicked();
+		Engine.Frame();
+		Assert.Equal("SceneLoader", SceneManager.GetActiveScene().name);
+		Assert.True(Mail.HasPackage("LoadingScene"));
+		var slider = Object.FindObjectOfType<Slider>();
+		var seen = new System.Collections.Generic.List<float>();
+		while (SceneManager.GetActiveScene().name == "SceneLoader")
+		{
+			Engine.Frame();
+			if (slider != null) seen.Add(slider.value);
+		}
+		Assert.Equal("L1", SceneManager.GetActiveScene().name);
+		Assert.True(built != null);
+		Assert.Contains(seen, v => v > 0 && v < 1);
+		Assert.False(Mail.HasPackage("SceneLoader", "LoadingScene"));
+		Assert.Equal("Home", Mail.GetPackage("SceneLoader", "LoadingScene", "Home"));
+	}
+
+	[Fact]
+	public void UnknownSceneFailsAndWrongMailTypeThrows()
+	{
+		World.Start();
+		Assert.ThrowsAny<System.ArgumentException>(() => SceneManager.LoadScene("Nowhere"));
+		Mail.AddPackage("Home", "Coins", "many");
+		Assert.Throws<System.InvalidCastException>(() => Mail.GetPackage("Home", "Coins", 0));
 	}
 }

@@ -11,19 +11,15 @@ namespace CreativeSpore.SuperTilemapEditor
         public const uint k_TileData_Empty = 0xFFFFFFFF;
     }
 
-    /// <summary>The tilemaps of a chunk: the STETilemap components of its children, found by name (the generator reads the `patternLayerName` one).</summary>
+    /// <summary>The tilemaps of a chunk: the STETilemap components of its children, found by name.</summary>
     public class TilemapGroup : MonoBehaviour
     {
-        public List<STETilemap> Tilemaps => GetComponentsInChildren<STETilemap>(true).ToList();
-        public STETilemap this[string name] => FindTilemapByName(name);
-        public STETilemap FindTilemapByName(string name) => Tilemaps.FirstOrDefault(t => t.name == name);
+        public STETilemap this[string name] => GetComponentsInChildren<STETilemap>(true).FirstOrDefault(t => t.name == name);
     }
 
-    /// <summary>A grid of tile data. For the generator: MinGridX..MaxGridX / MinGridY..MaxGridY to iterate, GetTileData to test a cell,
-    /// TilemapUtils.GetTileCenterPosition for its place; SetTileData is how a test fills it.</summary>
+    /// <summary>A grid of tile data with one-unit cells: MinGridX..MaxGridY bound the cells that hold tiles; SetTileData is how a test fills it.</summary>
     public class STETilemap : MonoBehaviour
     {
-        public Vector2 CellSize = new Vector2(1f, 1f);
         // A list, so Instantiate gives each clone its own copy of the cells.
         List<(int x, int y, uint data)> cells = new List<(int x, int y, uint data)>();
 
@@ -49,8 +45,7 @@ namespace CreativeSpore.SuperTilemapEditor
 
     public static class TilemapUtils
     {
-        /// <summary>Centre of the cell, local to the tilemap (world: tilemap.transform.TransformPoint of it).</summary>
-        public static Vector2 GetTileCenterPosition(STETilemap tilemap, int gridX, int gridY) =>
-            new Vector2((gridX + 0.5f) * tilemap.CellSize.x, (gridY + 0.5f) * tilemap.CellSize.y);
+        /// <summary>Centre of the cell, local to the tilemap.</summary>
+        public static Vector2 GetTileCenterPosition(STETilemap tilemap, int gridX, int gridY) => new Vector2(gridX + 0.5f, gridY + 0.5f);
     }
 }

@@ -34,7 +34,7 @@ public static class Scenes
 		return child;
 	}
 
-	/// <summary>A skin's player prefab: body, collider, input, sounds and its skeleton.</summary>
+	/// <summary>A skin's player prefab: body, collider, input, forward rays, sounds and its skeleton.</summary>
 	public static GameObject PlayerPrefab(string name)
 	{
 		var prefab = Engine.CreatePrefab(name, typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(AudioSource));
@@ -42,7 +42,17 @@ public static class Scenes
 		prefab.layer = LayerMask.NameToLayer("Player");
 		PrefabChild(prefab, "Skeleton").AddComponent<Spine.Unity.SkeletonAnimation>();
 		prefab.AddComponent<PlayerInput>();
-		prefab.AddComponent<Player>();
+		// Ground and walls are on the Ground layer; the forward rays look for walls ahead.
+		var ground = LayerMask.GetMask("Ground");
+		var checker = PrefabChild(prefab, "Forward").AddComponent<ForwardChecker>();
+		Engine.Set(checker, "offset", new Vector2(0.4f, 0));
+		Engine.Set(checker, "rayLength", 0.2f);
+		Engine.Set(checker, "verticalSeparation", 0.8f);
+		Engine.Set(checker, "collisionMask", (LayerMask)ground);
+		Engine.Set(checker, "queriesStartInColliders", true);
+		var player = prefab.AddComponent<Player>();
+		Engine.Set(player, "groundMask", (LayerMask)ground);
+		Engine.Set(player, "forwardChecker", checker);
 		Engine.Set(prefab.AddComponent<PlayerSounds>(), "soundSource", prefab.GetComponent<AudioSource>());
 		return prefab;
 	}

@@ -26,10 +26,9 @@ public class Player : MonoBehaviour, IHealth
 	/// </summary>
 	public event Action<PlayerState, PlayerState> onStateChanged = delegate { };
 
-	public PlayerState state { get; private set; }
-
 	public int Health => health;
 
+	private PlayerState state;
 	private Rigidbody2D body;
 	private PlayerInput input;
 	private bool secondJump;

@@ -193,6 +193,41 @@ public class LevelTests
 	}
 
 	[Fact]
+	public void DamageKillsOnlyAtZeroAndADeadBodyDiesOnce()
+	{
+		InLevel();
+		GameManager.Data.settings.blood = false;
+		var player = Find<Player>();
+		Engine.Set(player, "health", 2);
+		var spike = Find<DamageDealer>();
+		spike.ApplyDamage(player.GetComponent<Rigidbody2D>());
+		Engine.Frame();
+		Assert.Equal(1, player.Health);
+		Assert.NotNull(Find<Player>());
+		spike.ApplyDamage(player.GetComponent<Rigidbody2D>());
+		spike.ApplyDamage(player.GetComponent<Rigidbody2D>());
+		Engine.Frame();
+		Assert.Null(Find<Player>());
+		Assert.Equal(1, Engine.Get(Find<LevelManager>(), "deaths"));
+		var effects = SceneEffects.sceneInstance;
+		Assert.False(((ParticleSystem)Engine.Get(effects, "bloodParticle")).isPlaying);
+		Assert.True(((ParticleSystem)Engine.Get(effects, "noBloodParticle")).isPlaying);
+	}
+
+	[Fact]
+	public void CameraShakeDiesAway()
+	{
+		InLevel();
+		var camera = CameraFollow.sceneInstance.transform;
+		Assert.Equal(new Vector3(0, 1.5f, -10), camera.position);
+		CameraFollow.sceneInstance.Shake(0.75f);
+		Engine.Frame();
+		Assert.NotEqual(new Vector3(0, 1.5f, -10), camera.position);
+		Engine.Advance(0.4f);
+		Assert.Equal(new Vector3(0, 1.5f, -10), camera.position);
+	}
+
+	[Fact]
 	public void ResultsCountUpAndContinueToTheNextLevelThenHome()
 	{
 		var manager = InLevel();

@@ -244,6 +244,7 @@ public class LevelTests
 		Assert.NotEqual("2", coinText.text);
 		Engine.Advance(1.5f);
 		Assert.Equal(("2", "1", "1"), (coinText.text, ((Text)Engine.Get(results, "deathsText")).text, ((Text)Engine.Get(results, "enemiesText")).text));
+		Assert.Matches(@"^\d\d:\d\d:\d\d$", ((Text)Engine.Get(results, "timeText")).text);
 		var lift = (Transform)Engine.Get(results, "lift");
 		Assert.Equal(new Vector3(0, 5), lift.position);
 		Assert.False(lift.GetComponentInChildren<PlayerInput>().enabled);

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using CreativeSpore.SuperTilemapEditor;
 using UnityEngine;
 using UnityEngine.Analytics;
@@ -54,9 +53,7 @@ public class GeneratorTests
 			Engine.Set(manager.GetComponent<GeneratorManager>(), "enemyInfos", new List<EnemyInfo> { info });
 			manager.SetActive(true);
 			new GameObject("Respawner").AddComponent<Respawner>();
-			var camera = new GameObject("Camera").AddComponent<CameraFollow>();
-			// Until CameraFollow sets its own instance in Awake.
-			typeof(SceneSingleton<CameraFollow>).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, camera);
+			new GameObject("Camera").AddComponent<CameraFollow>();
 			var effects = Scenes.Inactive("SceneEffects", null, typeof(AudioSource));
 			var sceneEffects = effects.AddComponent<SceneEffects>();
 			foreach (var field in new[] { "bloodSource", "coinSource", "explosionSource", "bigExplosionSource" })

@@ -197,6 +197,8 @@ public class SkinsDialog : Dialog
         {
             SkinViewData[] avalibleSkins = GameManager.Instance.GetAvalibleSkins();
             SkinViewData random = avalibleSkins[UnityEngine.Random.Range(0, avalibleSkins.Length)];
+            GameManager.Instance.OpenSkin(random.id);
+            GameManager.Instance.Save();
 
             Hide();
             chestDialog.Show();

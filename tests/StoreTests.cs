@@ -1,0 +1,203 @@
+// J11, J12, J13: skins and store, rewarded coins, cloud saves.
+using System.Linq;
+using System.Reflection;
+using GooglePlayGames;
+using UnityEngine;
+using UnityEngine.Advertisements;
+using UnityEngine.Purchasing;
+using UnityEngine.UI;
+using Xunit;
+
+public class StoreTests
+{
+	/// <summary>The store, its listener, the chest dialog and the skins dialog with its snapping previews; a free third skin.</summary>
+	static SkinsDialog Skins()
+	{
+		GameManager.Instance.skins.Add(Scenes.Skin(3, "Ghost", "skin_ghost"));
+		new GameObject("Store").AddComponent<MyIAPManager>();
+		new GameObject("IAPListener").AddComponent<IAPListener>();
+		var chest = Menus.Dialog<ChestDialog>();
+		Engine.Set(chest, "skinNameText", Scenes.Ui<Text>("Name", chest.transform));
+		var dialog = Menus.Dialog<SkinsDialog>();
+		foreach (var field in new[] { "skinNameText", "chestPriceText", "buyButtonText" })
+			Engine.Set(dialog, field, Scenes.Ui<Text>(field, dialog.transform));
+		foreach (var field in new[] { "premiumPanel", "selectButton", "buyButton", "chestGroup" })
+			Engine.Set(dialog, field, Scenes.Inactive(field, dialog.transform));
+		var view = Scenes.Inactive("View", dialog.transform, typeof(RectTransform), typeof(ScrollRect));
+		var content = Scenes.Inactive("Content", view.transform, typeof(RectTransform));
+		view.GetComponent<ScrollRect>().content = (RectTransform)content.transform;
+		Engine.Set(content.AddComponent<SkinFiller>(), "content", content.transform);
+		var snap = view.AddComponent<SnapScrollRect>();
+		snap.OnSnapChanged.AddListener(dialog.OnSnapChanged);
+		view.AddComponent<ScaleScrollRect>().ScaleCurve = new AnimationCurve(new Keyframe(0, 0.5f), new Keyframe(1, 1));
+		Engine.Set(dialog, "snapScrollRect", snap);
+		content.SetActive(true);
+		view.SetActive(true);
+		dialog.Show();
+		// The layout group's part: the previews side by side.
+		for (var i = 0; i < content.transform.childCount; i++)
+			content.transform.GetChild(i).localPosition = new Vector3(100 * i, 0, 0);
+		Engine.Advance(0.2f);
+		return dialog;
+	}
+
+	static string Shown(SkinsDialog dialog, string text) => Menus.Field<Text>(dialog, text).text;
+	static bool Showing(SkinsDialog dialog, string part) => Menus.Field<GameObject>(dialog, part).activeSelf;
+	static void Snap(SkinsDialog dialog, int index)
+	{
+		Menus.Field<SnapScrollRect>(dialog, "snapScrollRect").SetElement(index);
+		Engine.Frame();
+	}
+
+	[Fact]
+	public void SelectedSkinIsSavedAndSwapsThePlayer()
+	{
+		World.Start();
+		GameManager.Data.main.skins.Add(new SkinData { id = 3 });
+		var follow = new GameObject("Camera").AddComponent<CameraFollow>();
+		typeof(SceneSingleton<CameraFollow>).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, follow);
+		var respawner = Scenes.Inactive("Respawner").AddComponent<Respawner>();
+		respawner.respawn = new GameObject("Respawn").transform;
+		respawner.gameObject.SetActive(true);
+		var dialog = Skins();
+		Assert.Equal("Runner", Shown(dialog, "skinNameText"));
+		Assert.False(Showing(dialog, "selectButton"));
+
+		Snap(dialog, 2);
+		Assert.Equal("Ghost", Shown(dialog, "skinNameText"));
+		Assert.Equal(1f, Menus.Field<SnapScrollRect>(dialog, "snapScrollRect").transform.GetChild(0).GetChild(2).localScale.x);
+		Assert.True(Showing(dialog, "selectButton"));
+		dialog.OnSelectClicked();
+		Engine.Frame();
+		Assert.Equal(3, Menus.Saved().main.skinId);
+		Assert.Equal("Ghost(Clone)", GameObject.FindGameObjectsWithTag("Player").Single().name);
+	}
+
+	[Fact]
+	public void OnlyAPaidPurchaseUnlocksTheSkinAndItIsRestoredFromIAPData()
+	{
+		World.Start();
+		var dialog = Skins();
+		Snap(dialog, 1);
+		Assert.Equal("Ninja", Shown(dialog, "skinNameText"));
+		Assert.True(Showing(dialog, "premiumPanel") && Showing(dialog, "buyButton"));
+		Assert.Equal("$0.99", Shown(dialog, "buyButtonText"));
+		dialog.OnBuySkinClicked();
+		Assert.Null(GameManager.Data.FindSkinDataById(2));
+		Assert.Equal(1, GameManager.Data.main.skinId);
+		UnityPurchasing.payNextPurchase = true;
+		dialog.OnBuySkinClicked();
+		Assert.Equal(2, Menus.Saved().main.skinId);
+		Assert.NotNull(Menus.Saved().FindSkinDataById(2));
+		Assert.False(Showing(dialog, "buyButton"));
+
+		var path = Application.persistentDataPath;
+		World.Reset();
+		Application.persistentDataPath = path;
+		SaveUtils.Delete("data.bin");
+		Scenes.Start();
+		new GameObject("Store").AddComponent<MyIAPManager>();
+		new GameObject("IAPListener").AddComponent<IAPListener>();
+		Assert.Null(GameManager.Data.FindSkinDataById(2));
+		Menus.Settings().RestorePurchasesClicked();
+		Assert.Equal(2, GameManager.Data.main.skinId);
+		Assert.NotNull(GameManager.Data.FindSkinDataById(2));
+	}
+
+	[Fact]
+	public void ChestSpendsItsPriceOnAFreeSkin()
+	{
+		World.Start();
+		var dialog = Skins();
+		var chest = DialogSystem.Instance.GetDialog<ChestDialog>();
+		RemoteSettings.SetInt("ChestPrice", 300);
+		RemoteSettings.ForceUpdate();
+		Assert.Equal("300", Shown(dialog, "chestPriceText"));
+		GameManager.Data.main.coins = 250;
+		dialog.OnBuyChestClicked();
+		Assert.Equal(250, GameManager.Data.main.coins);
+		Assert.False(chest.isActive);
+
+		GameManager.Data.main.coins = 350;
+		dialog.OnBuyChestClicked();
+		Assert.Equal(50, Menus.Saved().main.coins);
+		Assert.NotNull(Menus.Saved().FindSkinDataById(3));
+		Assert.Equal("Ghost", Menus.Field<Text>(chest, "skinNameText").text);
+		Assert.False(Showing(dialog, "chestGroup"));
+		Engine.Advance(0.5f);
+		chest.OnCloseClicked();
+		Assert.True(dialog.isActive);
+	}
+
+	[Fact]
+	public void FinishedAdPaysTheRemotePriceAndASkippedOneNothing()
+	{
+		World.Start();
+		var ads = Menus.Dialog<AdsDialog>();
+		Engine.Set(ads, "videoPriceText", Scenes.Ui<Text>("Price", ads.transform));
+		ads.Show();
+		ads.ShowAdsClicked();
+		Assert.Equal(100, Menus.Saved().main.coins);
+		RemoteSettings.SetInt("RewardedVideoPrice", 250);
+		RemoteSettings.ForceUpdate();
+		Advertisement.nextResult = ShowResult.Skipped;
+		ads.ShowAdsClicked();
+		Advertisement.ready = false;
+		ads.ShowAdsClicked();
+		Assert.Equal(100, GameManager.Data.main.coins);
+		Advertisement.ready = true;
+		ads.ShowAdsClicked();
+		Assert.Equal(350, Menus.Saved().main.coins);
+	}
+
+	static CloudDialog Cloud()
+	{
+		var cloud = Menus.Dialog<CloudDialog>();
+		cloud.saveTimeText = Scenes.Ui<Text>("Time", cloud.transform);
+		cloud.saveButton = Scenes.Ui<Button>("Save", cloud.transform);
+		cloud.loadButton = Scenes.Ui<Button>("Load", cloud.transform);
+		cloud.signToggle = Menus.MakeToggle(cloud.transform, _ => cloud.OnSignClicked());
+		cloud.preview = new Texture2D(4, 4);
+		cloud.Show();
+		Engine.Frame();
+		return cloud;
+	}
+
+	[Fact]
+	public void CloudLoadBringsBackTheSavedGame()
+	{
+		World.Start();
+		var cloud = Cloud();
+		Menus.Click(cloud.signToggle);
+		Assert.True(cloud.saveButton.interactable && Menus.Saved().settings.enableCloud);
+		GameManager.Data.main.coins = 300;
+		cloud.OnSaveClicked();
+		Engine.Frame();
+		Assert.NotEmpty(PlayGamesPlatform.savedGames.Values.Single().PngCoverImage);
+		Assert.Equal("Game saved", Toast.Instance.toastText.text);
+		Assert.DoesNotContain("--", cloud.saveTimeText.text);
+
+		GameManager.Data.main.coins = 5;
+		cloud.OnLoadClicked();
+		Assert.Equal(300, GameManager.Data.main.coins);
+		Assert.Equal("Game loaded", Toast.Instance.toastText.text);
+	}
+
+	[Fact]
+	public void CloudNeedsSignInAndASavedGame()
+	{
+		World.Start();
+		var cloud = Cloud();
+		Assert.False(cloud.saveButton.interactable);
+		Assert.EndsWith("--:-- --/--/--", cloud.saveTimeText.text);
+		cloud.OnSaveClicked();
+		Assert.Empty(PlayGamesPlatform.savedGames);
+		Menus.Click(cloud.signToggle);
+		GameManager.Data.main.coins = 5;
+		cloud.OnLoadClicked();
+		Assert.True(cloud.isActive);
+		Assert.Equal(5, GameManager.Data.main.coins);
+		Menus.Click(cloud.signToggle);
+		Assert.False(cloud.loadButton.interactable || Menus.Saved().settings.enableCloud);
+	}
+}

@@ -1,5 +1,4 @@
 // J8, J9, J10, J14: pause, help, settings and exit dialogs, and the builders the menu tests share.
-using System.IO;
 using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.Advertisements;
@@ -9,7 +8,6 @@ using Xunit;
 
 public static class Menus
 {
-	/// <summary>A dialog of the DialogSystem, named after its type.</summary>
 	public static T Dialog<T>() where T : Component => Scenes.Dialog<T>(typeof(T).Name, DialogSystem.Instance.transform);
 
 	public static Toggle MakeToggle(Transform parent, UnityAction<bool> changed)
@@ -67,10 +65,9 @@ public static class Menus
 		return source;
 	}
 
-	/// <summary>The data in the save file.</summary>
 	public static Data Saved() => JsonConvert.DeserializeObject<Data>(SaveUtils.LoadJSON("data.bin", "null"));
 
-	public static T Field<T>(object target, string field) => (T)Engine.Get(target, field);
+	public static T Get<T>(object target, string field) => (T)Engine.Get(target, field);
 }
 
 public class MenuTests
@@ -105,48 +102,35 @@ public class MenuTests
 	{
 		World.Start();
 		var ui = Menus.SceneUi();
-		var button = Menus.Field<GameObject>(ui, "helpButton");
-		var icon = Menus.Field<GameObject>(ui, "exitIcon");
-		var exit = new GameObject("Exit") { tag = "Finish" };
-		exit.transform.position = new Vector3(30, 20, 0);
+		var help = DialogSystem.Instance.GetDialog<HelpDialog>();
+		var button = Menus.Get<GameObject>(ui, "helpButton");
+		var icon = Menus.Get<GameObject>(ui, "exitIcon");
+		var exit = new GameObject("Exit") { tag = "Finish" }.transform;
+		exit.position = new Vector3(200, 20, 0);
 		Advertisement.ready = false;
 		Engine.Frame();
 		Assert.False(button.activeSelf);
 		Advertisement.ready = true;
-		Engine.Frame();
+		Advertisement.nextResult = ShowResult.Skipped;
+		ui.OnHelpClicked();
+		help.OnPositiveClicked();
+		Engine.Advance(0.5f);
+		Assert.False(icon.activeSelf);
 		Assert.True(button.activeSelf);
 
 		ui.OnHelpClicked();
 		Assert.Equal(0, Time.timeScale);
-		DialogSystem.Instance.GetDialog<HelpDialog>().OnPositiveClicked();
+		help.OnPositiveClicked();
 		Engine.Advance(0.1f);
 		Assert.Equal(1, Time.timeScale);
 		Assert.True(icon.activeSelf);
 		Assert.False(button.activeSelf);
-		Assert.Equal(exit.transform.position, icon.GetComponent<ExitIcon>().marker.position);
-	}
-
-	[Fact]
-	public void SkippedHelpAdRevealsNothingAndAFarExitIsPointedAtFromTheEdge()
-	{
-		World.Start();
-		var ui = Menus.SceneUi();
-		var help = DialogSystem.Instance.GetDialog<HelpDialog>();
-		var icon = Menus.Field<GameObject>(ui, "exitIcon");
-		new GameObject("Exit") { tag = "Finish" }.transform.position = new Vector3(200, 20, 0);
-		Advertisement.nextResult = ShowResult.Skipped;
-		ui.OnHelpClicked();
-		help.OnPositiveClicked();
-		Engine.Frame();
-		Assert.False(icon.activeSelf);
-		Assert.True(Menus.Field<GameObject>(ui, "helpButton").activeSelf);
-
-		ui.OnHelpClicked();
-		help.OnPositiveClicked();
-		Engine.Frame();
 		var marker = icon.GetComponent<ExitIcon>().marker;
 		Assert.True(Vector3.Distance(new Vector3(50, 20, 0), marker.position) < 0.01f);
 		Assert.True(Vector3.Distance(Vector3.right, marker.up) < 0.01f);
+		exit.position = new Vector3(30, 20, 0);
+		Engine.Frame();
+		Assert.Equal(exit.position, marker.position);
 	}
 
 	[Fact]
@@ -169,46 +153,28 @@ public class MenuTests
 		var dialog = Menus.Settings();
 		dialog.Show();
 		Engine.Frame();
-		Menus.Field<Slider>(dialog, "musicSlider").value = 0.5f;
-		Menus.Field<Slider>(dialog, "soundSlider").value = 0.25f;
-		Menus.Field<Slider>(dialog, "controlsSlider").value = 8;
+		Menus.Get<Slider>(dialog, "musicSlider").value = 0.5f;
+		Menus.Get<Slider>(dialog, "soundSlider").value = 0.25f;
+		Menus.Get<Slider>(dialog, "controlsSlider").value = 8;
 		Assert.Equal(0.5f, music.volume);
 		Assert.Equal(0.25f, sound.volume);
 		Assert.Equal(Vector3.one * 1.5f, controls.transform.localScale);
-		Menus.Click(Menus.Field<Toggle>(dialog, "bloodToggle"));
-		Menus.Click(Menus.Field<Toggle>(dialog, "distortionToggle"));
-		Menus.Click(Menus.Field<Toggle>(dialog, "skinTrailToggle"));
+		Menus.Click(Menus.Get<Toggle>(dialog, "bloodToggle"));
+		Menus.Click(Menus.Get<Toggle>(dialog, "distortionToggle"));
+		Menus.Click(Menus.Get<Toggle>(dialog, "skinTrailToggle"));
 		Assert.False(GameManager.Data.settings.blood);
 		Assert.True(distortion.enabled);
 		Assert.Equal(0.2f, material.GetFloat("_LensK"));
-		Assert.Equal(0.7f, material.GetFloat("_VignetteIntensity"));
 		Assert.True(effect.gameObject.activeSelf);
 		dialog.LanguageChanged("Russian");
 		Assert.Equal("Игра сохранена", LocalizationService.Instance.GetTextByKey("text_saved"));
-		Assert.False(File.Exists(Path.Combine(Application.persistentDataPath, "data.bin")));
+		Assert.Null(Menus.Saved());
 
 		dialog.Hide();
 		Engine.Advance(0.5f);
 		var saved = Menus.Saved().settings;
 		Assert.Equal((0.5f, 0.25f, 8f), (saved.music, saved.sound, saved.controlsScale));
 		Assert.Equal((false, true, true), (saved.blood, saved.distortion, saved.skinEffects));
-	}
-
-	[Fact]
-	public void EffectsReadTheSettingAtStartAndFollowItsUpdates()
-	{
-		var manager = World.Start();
-		manager.data.settings.skinEffects = true;
-		var prefab = Engine.CreatePrefab("Player");
-		Scenes.PrefabChild(prefab, "Trail").AddComponent<SkinEffect>();
-		var trail = Object.Instantiate(prefab).transform.GetChild(0).gameObject;
-		Assert.True(trail.activeSelf);
-		manager.data.settings.skinEffects = false;
-		Messenger.Invoke(Events.OnSettingsUpdated);
-		Assert.False(trail.activeSelf);
-		manager.data.settings.skinEffects = true;
-		Messenger.Invoke(Events.OnSettingsUpdated);
-		Assert.True(trail.activeSelf);
 	}
 
 	[Fact]

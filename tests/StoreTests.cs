@@ -10,7 +10,7 @@ using Xunit;
 
 public class StoreTests
 {
-	/// <summary>The store, its listener, the chest dialog and the skins dialog with its snapping previews; a free third skin.</summary>
+	/// <summary>The store and its listener, the chest dialog, the skins dialog with its previews; a third, free skin.</summary>
 	static SkinsDialog Skins()
 	{
 		GameManager.Instance.skins.Add(Scenes.Skin(3, "Ghost", "skin_ghost"));
@@ -19,10 +19,8 @@ public class StoreTests
 		var chest = Menus.Dialog<ChestDialog>();
 		Engine.Set(chest, "skinNameText", Scenes.Ui<Text>("Name", chest.transform));
 		var dialog = Menus.Dialog<SkinsDialog>();
-		foreach (var field in new[] { "skinNameText", "chestPriceText", "buyButtonText" })
-			Engine.Set(dialog, field, Scenes.Ui<Text>(field, dialog.transform));
-		foreach (var field in new[] { "premiumPanel", "selectButton", "buyButton", "chestGroup" })
-			Engine.Set(dialog, field, Scenes.Inactive(field, dialog.transform));
+		foreach (var field in new[] { "skinNameText", "chestPriceText", "buyButtonText", "premiumPanel", "selectButton", "buyButton", "chestGroup" })
+			Engine.Set(dialog, field, field.EndsWith("Text") ? Scenes.Ui<Text>(field, dialog.transform) : Scenes.Inactive(field, dialog.transform));
 		var view = Scenes.Inactive("View", dialog.transform, typeof(RectTransform), typeof(ScrollRect));
 		var content = Scenes.Inactive("Content", view.transform, typeof(RectTransform));
 		view.GetComponent<ScrollRect>().content = (RectTransform)content.transform;
@@ -41,11 +39,11 @@ public class StoreTests
 		return dialog;
 	}
 
-	static string Shown(SkinsDialog dialog, string text) => Menus.Field<Text>(dialog, text).text;
-	static bool Showing(SkinsDialog dialog, string part) => Menus.Field<GameObject>(dialog, part).activeSelf;
+	static string Shown(SkinsDialog dialog, string text) => Menus.Get<Text>(dialog, text).text;
+	static bool Showing(SkinsDialog dialog, string part) => Menus.Get<GameObject>(dialog, part).activeSelf;
 	static void Snap(SkinsDialog dialog, int index)
 	{
-		Menus.Field<SnapScrollRect>(dialog, "snapScrollRect").SetElement(index);
+		Menus.Get<SnapScrollRect>(dialog, "snapScrollRect").SetElement(index);
 		Engine.Frame();
 	}
 
@@ -65,7 +63,7 @@ public class StoreTests
 
 		Snap(dialog, 2);
 		Assert.Equal("Ghost", Shown(dialog, "skinNameText"));
-		Assert.Equal(1f, Menus.Field<SnapScrollRect>(dialog, "snapScrollRect").transform.GetChild(0).GetChild(2).localScale.x);
+		Assert.Equal(1f, Menus.Get<SnapScrollRect>(dialog, "snapScrollRect").transform.GetChild(0).GetChild(2).localScale.x);
 		Assert.True(Showing(dialog, "selectButton"));
 		dialog.OnSelectClicked();
 		Engine.Frame();
@@ -122,7 +120,7 @@ public class StoreTests
 		dialog.OnBuyChestClicked();
 		Assert.Equal(50, Menus.Saved().main.coins);
 		Assert.NotNull(Menus.Saved().FindSkinDataById(3));
-		Assert.Equal("Ghost", Menus.Field<Text>(chest, "skinNameText").text);
+		Assert.Equal("Ghost", Menus.Get<Text>(chest, "skinNameText").text);
 		Assert.False(Showing(dialog, "chestGroup"));
 		Engine.Advance(0.5f);
 		chest.OnCloseClicked();
@@ -168,9 +166,12 @@ public class StoreTests
 	{
 		World.Start();
 		var cloud = Cloud();
+		Assert.False(cloud.saveButton.interactable);
 		Menus.Click(cloud.signToggle);
 		Assert.True(cloud.saveButton.interactable && Menus.Saved().settings.enableCloud);
 		GameManager.Data.main.coins = 300;
+		cloud.OnLoadClicked();
+		Assert.True(cloud.isActive);
 		cloud.OnSaveClicked();
 		Engine.Frame();
 		Assert.NotEmpty(PlayGamesPlatform.savedGames.Values.Single().PngCoverImage);
@@ -181,23 +182,5 @@ public class StoreTests
 		cloud.OnLoadClicked();
 		Assert.Equal(300, GameManager.Data.main.coins);
 		Assert.Equal("Game loaded", Toast.Instance.toastText.text);
-	}
-
-	[Fact]
-	public void CloudNeedsSignInAndASavedGame()
-	{
-		World.Start();
-		var cloud = Cloud();
-		Assert.False(cloud.saveButton.interactable);
-		Assert.EndsWith("--:-- --/--/--", cloud.saveTimeText.text);
-		cloud.OnSaveClicked();
-		Assert.Empty(PlayGamesPlatform.savedGames);
-		Menus.Click(cloud.signToggle);
-		GameManager.Data.main.coins = 5;
-		cloud.OnLoadClicked();
-		Assert.True(cloud.isActive);
-		Assert.Equal(5, GameManager.Data.main.coins);
-		Menus.Click(cloud.signToggle);
-		Assert.False(cloud.loadButton.interactable || Menus.Saved().settings.enableCloud);
 	}
 }

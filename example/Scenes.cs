@@ -54,6 +54,7 @@ public static class Scenes
 		Engine.Set(player, "groundMask", (LayerMask)ground);
 		Engine.Set(player, "forwardChecker", checker);
 		Engine.Set(prefab.AddComponent<PlayerSounds>(), "soundSource", prefab.GetComponent<AudioSource>());
+		PrefabChild(prefab, "Effect").AddComponent<SkinEffect>();
 		return prefab;
 	}
 

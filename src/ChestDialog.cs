@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Shows the skin that a chest dropped, the last one unlocked; closing returns to the skins.
+/// Shows the skin that a chest dropped, the last one unlocked.
 /// </summary>
 public class ChestDialog : Dialog
 {
@@ -13,11 +13,5 @@ public class ChestDialog : Dialog
 	{
 		var skins = GameManager.Data.main.skins;
 		skinNameText.text = ISSingleton<GameManager>.Instance.FindSkinViewDataById(skins[skins.Count - 1].id).name;
-	}
-
-	public void OnCloseClicked()
-	{
-		Hide();
-		ISSingleton<DialogSystem>.Instance.GetDialog<SkinsDialog>().Show();
 	}
 }

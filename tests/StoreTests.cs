@@ -1,6 +1,5 @@
 // J11, J12, J13: skins and store, rewarded coins, cloud saves.
 using System.Linq;
-using System.Reflection;
 using GooglePlayGames;
 using UnityEngine;
 using UnityEngine.Advertisements;
@@ -52,8 +51,7 @@ public class StoreTests
 	{
 		World.Start();
 		GameManager.Data.main.skins.Add(new SkinData { id = 3 });
-		var follow = new GameObject("Camera").AddComponent<CameraFollow>();
-		typeof(SceneSingleton<CameraFollow>).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, follow);
+		new GameObject("Camera").AddComponent<CameraFollow>();
 		var respawner = Scenes.Inactive("Respawner").AddComponent<Respawner>();
 		respawner.respawn = new GameObject("Respawn").transform;
 		respawner.gameObject.SetActive(true);
@@ -122,9 +120,6 @@ public class StoreTests
 		Assert.NotNull(Menus.Saved().FindSkinDataById(3));
 		Assert.Equal("Ghost", Menus.Get<Text>(chest, "skinNameText").text);
 		Assert.False(Showing(dialog, "chestGroup"));
-		Engine.Advance(0.5f);
-		chest.OnCloseClicked();
-		Assert.True(dialog.isActive);
 	}
 
 	[Fact]

@@ -33,6 +33,7 @@ public class StaticLaser : Enemy
 		sparkles = this.GetRequiredComponentInChildren<ParticleSystem>();
 		lineRenderer = GetComponent<LineRenderer>();
 		detector = GetComponent<LineDetector>();
+		detector.OnTargetDetected += target => GetComponent<DamageDealer>().ApplyDamage(target.GetComponent<Rigidbody2D>());
 	}
 
 	/// <summary>

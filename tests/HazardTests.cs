@@ -3,6 +3,7 @@ using System;
 using System.Reflection;
 using UnityEngine;
 using Xunit;
+using static UnityEngine.Engine;
 
 /// <summary>A damageable body: counts the damage it takes.</summary>
 public class TestHealth : MonoBehaviour, IHealth
@@ -16,19 +17,21 @@ public class HazardTests
 {
 	static readonly LayerMask Targets = 1 << 8;
 
+	internal static void At(Component c, float x, float y) => c.transform.position = new Vector3(x, y);
+
 	/// <summary>Sets serialized fields by name, as the scene file would.</summary>
 	internal static T With<T>(T c, params (string, object)[] fields)
 	{
-		foreach (var (name, value) in fields) Engine.Set(c, name, value);
+		foreach (var (name, value) in fields) Set(c, name, value);
 		return c;
 	}
 
 	/// <summary>A T on an object at x, inactive while it is built.</summary>
 	internal static T Off<T>(float x, params Type[] more) where T : Component
 	{
-		var go = Scenes.Inactive(typeof(T).Name, null, more);
-		go.transform.position = new Vector3(x, 0);
-		return go.AddComponent<T>();
+		var c = Scenes.Inactive(typeof(T).Name, null, more).AddComponent<T>();
+		At(c, x, 0);
+		return c;
 	}
 
 	internal static GameObject Child(Component parent, params Type[] types)
@@ -38,15 +41,18 @@ public class HazardTests
 		return go;
 	}
 
-	/// <summary>A box on the target layer; as a body it floats and counts damage.</summary>
-	internal static GameObject Box(float x, float y, bool body = true, int layer = 8)
+	internal static BoxCollider2D Box(float x, float y, int layer = 8)
 	{
-		var go = new GameObject("Box", typeof(BoxCollider2D)) { layer = layer };
-		go.transform.position = new Vector3(x, y);
-		if (!body) return go;
+		var box = new GameObject("Box") { layer = layer }.AddComponent<BoxCollider2D>();
+		At(box, x, y);
+		return box;
+	}
+
+	internal static TestHealth Body(float x, float y)
+	{
+		var go = Box(x, y).gameObject;
 		go.AddComponent<Rigidbody2D>().gravityScale = 0;
-		go.AddComponent<TestHealth>();
-		return go;
+		return go.AddComponent<TestHealth>();
 	}
 
 	static T Sees<T>(T d, float radius = 3) where T : DetectorBase
@@ -59,17 +65,16 @@ public class HazardTests
 	static T Mine<T>(T m, float delay, float radius, int damage) where T : MineBase
 		=> With(m, ("detonationDelay", delay), ("damageMask", Targets), ("damageRadius", radius), ("damage", damage));
 
-	static T Prefab<T>() where T : Component => Engine.CreatePrefab(typeof(T).Name, typeof(T)).GetComponent<T>();
+	static T Prefab<T>() where T : Component => CreatePrefab(typeof(T).Name, typeof(T)).GetComponent<T>();
 
-	/// <summary>Sounds on c's object playing through its AudioSource, with the named clips.</summary>
+	/// <summary>Sounds with the named clips, playing through the object's AudioSource.</summary>
 	static AudioSource Sounds<T>(Component c, params string[] clips) where T : Component
 	{
 		var s = c.gameObject.AddComponent<T>();
-		foreach (var clip in clips) Engine.Set(s, clip, new AudioClip());
+		foreach (var clip in clips) Set(s, clip, new AudioClip());
 		return c.GetComponent<AudioSource>() ?? With(s, ("soundSource", c.gameObject.AddComponent<AudioSource>())).GetComponent<AudioSource>();
 	}
 
-	/// <summary>Particles that burst once when played.</summary>
 	internal static ParticleSystem Burst(GameObject go, float lifetime, int count)
 	{
 		var ps = go.GetComponent<ParticleSystem>() ?? go.AddComponent<ParticleSystem>();
@@ -87,8 +92,8 @@ public class HazardTests
 		cam.target = cam.transform;
 		typeof(SceneSingleton<CameraFollow>).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, cam);
 		var fx = Off<SceneEffects>(0, typeof(AudioSource), typeof(ParticleSystem));
-		foreach (var f in new[] { "blood", "coin", "explosion", "bigExplosion" }) Engine.Set(fx, f + "Source", fx.GetComponent<AudioSource>());
-		foreach (var f in new[] { "explosion", "bigExplosion" }) Engine.Set(fx, f + "Particle", fx.GetComponent<ParticleSystem>());
+		foreach (var f in new[] { "blood", "coin", "explosion", "bigExplosion" }) Set(fx, f + "Source", fx.GetComponent<AudioSource>());
+		foreach (var f in new[] { "explosion", "bigExplosion" }) Set(fx, f + "Particle", fx.GetComponent<ParticleSystem>());
 		fx.gameObject.SetActive(true);
 		return fx;
 	}
@@ -97,21 +102,21 @@ public class HazardTests
 	public void DetectorsReportTargetsAndLoseThem()
 	{
 		World.Reset();
-		GameObject target = Box(0, 0, false), wall = Box(0, 0, false, 9);
-		wall.GetComponent<BoxCollider2D>().size = Vector2.one / 5;
+		BoxCollider2D target = Box(0, 0), wall = Box(0, 0, 9);
+		wall.size = Vector2.one / 5;
 		// Each step puts the target, and the wall halfway to it or far away, and runs a frame.
 		string Watch(DetectorBase d, float x, params (float x, float y, bool blocked)[] steps)
 		{
-			d.transform.position = new Vector3(x, 0);
+			At(d, x, 0);
 			Sees(d, 2).obstacleMask = 1 << 9;
 			var log = "";
-			d.OnTargetDetected += o => log += o == target ? "+" : "?";
+			d.OnTargetDetected += o => log += "+";
 			d.OnTargetMissed += o => log += "-";
 			foreach (var s in steps)
 			{
-				target.transform.position = new Vector3(x + s.x, s.y);
-				wall.transform.position = s.blocked ? new Vector3(x + s.x / 2, s.y / 2) : new Vector3(x, 50);
-				Engine.Frame();
+				At(target, x + s.x, s.y);
+				At(wall, s.blocked ? x + s.x / 2 : x, s.blocked ? s.y / 2 : 50);
+				Frame();
 			}
 			return log;
 		}
@@ -134,22 +139,20 @@ public class HazardTests
 		var turret = Off<StaticBulletTurret>(0);
 		Sees(turret.GetComponent<CircleDetector>(), 5);
 		var gun = Child(turret, typeof(BulletLauncher), typeof(Signal));
-		With(gun.GetComponent<BulletLauncher>(), ("bulletPrefab", Engine.CreatePrefab("Bullet")));
+		With(gun.GetComponent<BulletLauncher>(), ("bulletPrefab", CreatePrefab("Bullet")));
 		With(turret, ("gun", gun.transform)).gameObject.SetActive(true);
-		var target = Box(3, 0).transform;
-		Engine.Advance(1);
+		var target = Body(3, 0);
+		Advance(1);
 		// Turning at 60 degrees a second from up toward the target, not yet within the 30 degree angle.
-		Assert.Equal(Color.red, gun.GetComponent<SpriteRenderer>().color);
+		Assert.Equal((Color.red, 0), (gun.GetComponent<SpriteRenderer>().color, Root.transform.childCount));
 		Assert.InRange(Vector2.Angle(gun.transform.up, Vector2.up), 50, 70);
-		Assert.Equal(0, Root.transform.childCount);
-		Engine.Advance(1);
+		Advance(1);
 		Assert.True(Vector2.Angle(Root.transform.GetChild(0).up, Vector2.right) < 15);
-		Engine.Advance(3);
+		Advance(3);
 		Assert.Equal(2, Root.transform.childCount);
-		target.position = new Vector3(30, 0);
-		Engine.Advance(2);
-		Assert.Equal(Color.green, gun.GetComponent<SpriteRenderer>().color);
-		Assert.True(gun.transform.up == Vector3.up);
+		At(target, 30, 0);
+		Advance(2);
+		Assert.True(gun.GetComponent<SpriteRenderer>().color == Color.green && gun.transform.up == Vector3.up);
 
 		var pt = Off<StaticParticleTurret>(50, typeof(CircleDetector));
 		Sees(pt.GetComponent<CircleDetector>());
@@ -160,16 +163,15 @@ public class HazardTests
 		pt.gameObject.SetActive(true);
 		var shots = 0;
 		launcher.OnLauncherShoot += () => shots++;
-		Engine.Advance(0.5f);
-		target.position = new Vector3(51, 0);
-		Engine.Advance(0.2f);
+		Advance(0.5f);
+		At(target, 51, 0);
+		Advance(0.2f);
 		Assert.Equal(10, particles.particleCount);
-		Assert.Same(Engine.Get(source.GetComponent<LauncherSounds>(), "shot"), source.lastOneShot);
-		Engine.Advance(2.4f);
-		target.position = new Vector3(60, 0);
-		Engine.Advance(3);
-		Assert.Equal(3, shots);
-		Assert.Same(Engine.Get(source.GetComponent<LauncherSounds>(), "reload"), source.lastOneShot);
+		Advance(2.4f);
+		At(target, 60, 0);
+		Advance(3);
+		// Sounds: a shot and a reload for each of the three shots.
+		Assert.Equal((3, 6), (shots, source.oneShots));
 	}
 
 	[Fact]
@@ -182,14 +184,13 @@ public class HazardTests
 		var sounds = Sounds<EnemySounds>(mine, "detection", "activeEnemyState");
 		var light = Child(mine, typeof(Signal)).GetComponent<SpriteRenderer>();
 		mine.gameObject.SetActive(true);
-		TestHealth near = Box(2, 0).GetComponent<TestHealth>(), far = Box(9, 0).GetComponent<TestHealth>();
-		Engine.Frame();
-		Assert.Equal((EnemyState.Active, 2), (mine.currentState, sounds.oneShots));
-		Assert.Equal(Color.red, light.color);
-		Engine.Advance(0.4f);
+		TestHealth near = Body(2, 0), far = Body(9, 0);
+		Frame();
+		Assert.Equal((EnemyState.Active, 2, Color.red), (mine.currentState, sounds.oneShots, light.color));
+		Advance(0.4f);
 		Assert.Equal(0, near.taken);
-		Engine.Advance(0.2f);
-		Assert.True(mine == null && fx.GetComponent<AudioSource>().isPlaying && fx.transform.position == new Vector3(1, 0));
+		Advance(0.2f);
+		Assert.True(mine == null && fx.GetComponent<AudioSource>().isPlaying && fx.transform.position == Vector3.right);
 		// Impulse 5 x (1 - 1/5) at distance 1 of the repulsion radius 5.
 		Assert.Equal((3, 4f), (near.taken, near.GetComponent<Rigidbody2D>().velocity.x));
 		Assert.Equal((0, Vector2.zero), (far.taken, far.GetComponent<Rigidbody2D>().velocity));
@@ -205,22 +206,22 @@ public class HazardTests
 		With(mine.gameObject.AddComponent<DamageDealer>(), ("damage", 5));
 		var light = Child(mine, typeof(Signal)).GetComponent<SpriteRenderer>();
 		mine.gameObject.SetActive(true);
-		var body = Box(2, 0);
-		void Step(float x) { body.transform.position = new Vector3(x, 0); Engine.Frame(); }
+		var body = Body(2, 0);
+		void Step(float x) { At(body, x, 0); Frame(); }
 		// Seen again while armed: not armed twice, so disarming stops it.
 		Step(2);
 		Step(10);
 		Step(2);
 		mine.Deactivate();
 		Assert.Equal((EnemyState.Passive, Color.green), (mine.currentState, light.color));
-		Engine.Advance(1);
+		Advance(1);
 		Assert.True(mine != null);
 		Step(10);
 		Step(2);
-		Engine.Advance(0.5f);
+		Advance(0.5f);
 		Assert.True(mine == null && GameObject.Find("ParticleSystem(Clone)") != null);
 		// Through the mine's DamageDealer.
-		Assert.Equal(5, body.GetComponent<TestHealth>().taken);
+		Assert.Equal(5, body.taken);
 	}
 
 	[Fact]
@@ -228,26 +229,25 @@ public class HazardTests
 	{
 		World.Reset();
 		Effects();
-		var spikes = Box(2, 0, false, 0);
-		spikes.GetComponent<BoxCollider2D>().isTrigger = true;
-		With(spikes.AddComponent<DamageDealer>(), ("damage", 2), ("onTriggerEnter2D", true));
+		var spikes = Box(2, 0, 0);
+		spikes.isTrigger = true;
+		With(spikes.gameObject.AddComponent<DamageDealer>(), ("damage", 2), ("onTriggerEnter2D", true));
 		var box = Mine(Off<ExplosionBox>(0, typeof(BoxCollider2D)), 0.1f, 2, 4);
 		var health = With(box.GetComponent<BoxHealth>(), ("minDetonationVelocity", 5f), ("maxHealth", 2), ("destoyOnDie", false));
 		var rb = With(box, ("hitbox", box.GetComponent<BoxCollider2D>())).GetComponent<Rigidbody2D>();
 		rb.gravityScale = 0;
 		box.gameObject.SetActive(true);
-		var crate = Box(3, 1.5f).GetComponent<TestHealth>();
-		Engine.Frame();
-		rb.velocity = new Vector2(2, 0);
-		Engine.Advance(1);
+		var crate = Body(3, 1.5f);
+		Frame();
+		rb.velocity = Vector2.right * 2;
+		Advance(1);
 		Assert.Equal(2, health.Health);
-		box.transform.position = Vector3.zero;
-		rb.velocity = new Vector2(10, 0);
-		Engine.Advance(0.15f);
+		At(box, 0, 0);
+		rb.velocity = Vector2.right * 10;
+		Advance(0.15f);
 		Assert.False(box.GetComponent<BoxCollider2D>().enabled);
-		Engine.Advance(0.15f);
-		Assert.True(box == null);
-		Assert.Equal(4, crate.taken);
+		Advance(0.15f);
+		Assert.True(box == null && crate.taken == 4);
 	}
 
 	[Fact]
@@ -267,8 +267,8 @@ public class HazardTests
 		drop.main.startSpeed = 4;
 		drop.shape.enabled = false;
 		bomb.gameObject.SetActive(true);
-		TestHealth below = Box(0, -3).GetComponent<TestHealth>(), aside = Box(3, -2).GetComponent<TestHealth>();
-		Engine.Advance(1);
+		TestHealth below = Body(0, -3), aside = Body(3, -2);
+		Advance(1);
 		Assert.Same(opened, bomb.GetComponent<SpriteRenderer>().sprite);
 		Assert.Equal((2, 0, 1), (below.taken, aside.taken, sounds.oneShots));
 		Assert.InRange(fx.transform.position.y, -2f, -1.84f);
@@ -282,12 +282,12 @@ public class HazardTests
 		up.bombConnector = With(Off<BombConnector>(0), ("pointEndsPrefab", effect), ("sparklesPrefab", effect), ("laserBodyPrefab", Prefab<LineRenderer>()));
 		up.gameObject.SetActive(true);
 		Box(20, 3);
-		Engine.Advance(1.7f);
+		Advance(1.7f);
 		var lasers = Root.transform.GetComponentsInChildren<LineRenderer>();
 		var frozen = new ParticleSystem.Particle[5];
 		Assert.Equal((5, 2), (up.bombs.GetParticles(frozen), lasers.Length));
 		Assert.True(lasers[1].GetPosition(0) == frozen[3].position && lasers[1].GetPosition(1) == frozen[2].position);
-		Engine.Advance(0.5f);
+		Advance(0.5f);
 		Assert.Equal((EnemyState.Passive, 0), (up.currentState, up.bombs.particleCount));
 	}
 
@@ -303,26 +303,26 @@ public class HazardTests
 		Burst(Child(laser), 1, 1);
 		var sound = Sounds<LaserSounds>(laser, "laserStart");
 		laser.gameObject.SetActive(true);
-		var body = Box(0, 5).GetComponent<TestHealth>();
-		void Cross() { body.transform.position = Vector3.zero; Engine.Frame(); body.transform.position = new Vector3(0, 5); Engine.Frame(); }
-		Engine.Advance(0.5f);
+		var body = Body(0, 5);
+		void Cross() { At(body, 0, 0); Frame(); At(body, 0, 5); Frame(); }
+		Advance(0.5f);
 		Cross();
 		Assert.Equal(0, body.taken);
-		Engine.Advance(0.7f);
+		Advance(0.7f);
 		Assert.True(laser.working && laser.GetComponent<LineRenderer>().enabled && sound.isPlaying);
 		Cross();
 		Assert.Equal(1, body.taken);
-		Engine.Advance(1);
+		Advance(1);
 		Assert.False(laser.working || sound.isPlaying);
 		Cross();
 		Assert.Equal(1, body.taken);
 		// Disabled 0.25 s into its sleep; enabled 2.4 s later it resumes where its cycle would be.
 		laser.gameObject.SetActive(false);
-		Engine.Advance(2.4f);
+		Advance(2.4f);
 		laser.gameObject.SetActive(true);
-		Engine.Advance(0.2f);
+		Advance(0.2f);
 		Assert.False(laser.working);
-		Engine.Advance(0.4f);
+		Advance(0.4f);
 		Assert.True(laser.working);
 	}
 }

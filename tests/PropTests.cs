@@ -3,16 +3,17 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 using static HazardTests;
+using static UnityEngine.Engine;
 
 public class PropTests
 {
-	static void Put(GameObject go, float x, float y) { go.transform.position = new Vector3(x, y); Engine.Advance(0.04f); }
+	static void Put(Component c, float x, float y) { At(c, x, y); Advance(0.04f); }
 
 	static T Zone<T>(float x) where T : Component
 	{
-		var zone = Box(x, 0, false, 0);
-		zone.GetComponent<BoxCollider2D>().isTrigger = true;
-		return zone.AddComponent<T>();
+		var zone = Box(x, 0, 0);
+		zone.isTrigger = true;
+		return zone.gameObject.AddComponent<T>();
 	}
 
 	[Fact]
@@ -20,7 +21,7 @@ public class PropTests
 	{
 		World.Reset();
 		var water = Zone<Water2D>(0);
-		var body = Box(0, 5);
+		var body = Body(0, 5);
 		float[] Surface() => water.GetComponent<MeshFilter>().mesh.vertices.Take(21).Select(v => v.y).ToArray();
 		// Entering at x -0.5 (node 5) dips the surface there; leaving at x 0.8 (node 18) raises it there.
 		Put(body, -0.5f, 0);
@@ -29,7 +30,7 @@ public class PropTests
 		Assert.Equal(18, System.Array.IndexOf(Surface(), Surface().Max()));
 
 		var rope = new GameObject().AddComponent<Rope2D>();
-		rope.transform.position = new Vector3(10, 0);
+		At(rope, 10, 0);
 		rope.nodes = new() { new() { position = Vector3.left, connection = true }, new() { position = Vector3.right } };
 		rope.Rebuild();
 		// A pinned node, eight links of 0.25 and a free end node, each joined to the one before.
@@ -38,13 +39,13 @@ public class PropTests
 		Assert.True(links[0].GetComponent<Rigidbody2D>().isKinematic && links[9].position == new Vector3(11, 0));
 		for (var i = 1; i < 10; i++)
 			Assert.Same(links[i - 1].GetComponent<Rigidbody2D>(), links[i].GetComponent<AnchoredJoint2D>().connectedBody);
-		Engine.Advance(0.5f);
+		Advance(0.5f);
 		Assert.True(links[5].position.y < -0.5f && rope.lineRenderer.GetPosition(5) == links[5].position);
 
 		// A turn every 5 s, in real time.
 		var rotator = new GameObject().AddComponent<Rotator>();
 		Time.timeScale = 0;
-		Engine.Advance(1.25f);
+		Advance(1.25f);
 		Assert.InRange(rotator.transform.eulerAngles.z, 269, 272);
 	}
 
@@ -57,18 +58,18 @@ public class PropTests
 		Zone<DialogTrigger>(0).dialogName = "Hint";
 		var panel = new GameObject().AddComponent<FloatingPanel>();
 		With(Zone<FloatingPanelTrigger>(10), ("floatingPanel", panel));
-		var body = Box(0, 5);
+		var body = Body(0, 5);
 		Put(body, 0, 0);
 		Assert.True(hint.isActive);
 		Put(body, 0, 5);
-		Engine.Advance(0.2f);
+		Advance(0.2f);
 		Assert.False(hint.isActive || hint.gameObject.activeSelf);
 		Assert.Equal(Vector3.zero, panel.transform.localScale);
 		Put(body, 10, 0);
-		Engine.Advance(0.2f);
+		Advance(0.2f);
 		Assert.Equal(Vector3.one, panel.transform.localScale);
 		Put(body, 10, 5);
-		Engine.Advance(0.2f);
+		Advance(0.2f);
 		Assert.False(panel.gameObject.activeSelf);
 
 		// A body passing down through the ring scores; one passing up does not.
@@ -76,12 +77,12 @@ public class PropTests
 		ring.goalParticle = Burst(Child(ring), 1, 1);
 		ring.tolerance = 0.5f;
 		var toast = Object.FindObjectOfType<Toast>(true).toastText;
-		body.transform.position = new Vector3(20, -3);
+		At(body, 20, -3);
 		body.GetComponent<Rigidbody2D>().velocity = Vector2.up * 10;
-		Engine.Advance(1);
+		Advance(1);
 		Assert.Equal("", toast.text);
 		body.GetComponent<Rigidbody2D>().velocity = Vector2.down * 10;
-		Engine.Advance(1);
+		Advance(1);
 		Assert.Equal("Goal!", toast.text);
 		Assert.True(ring.goalParticle.isPlaying);
 
@@ -102,10 +103,10 @@ public class PropTests
 		var done = false;
 		Time.timeScale = 0;
 		button.StartCoroutine(animation.Play("Open", false, () => done = true));
-		Engine.Advance(0.3f);
+		Advance(0.3f);
 		Assert.False(done);
 		Assert.InRange(animation["Open"].normalizedTime, 0.5f, 0.7f);
-		Engine.Advance(0.3f);
+		Advance(0.3f);
 		Assert.True(done);
 	}
 }

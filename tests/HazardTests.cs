@@ -5,14 +5,6 @@ using UnityEngine;
 using Xunit;
 using static UnityEngine.Engine;
 
-/// <summary>A damageable body: counts the damage it takes.</summary>
-public class TestHealth : MonoBehaviour, IHealth
-{
-	public int taken;
-	public int Health => 10 - taken;
-	public void ApplyDamage(int damage, DamageType damageType) => taken += damage;
-}
-
 public class HazardTests
 {
 	static readonly LayerMask Targets = 1 << 8;
@@ -48,11 +40,12 @@ public class HazardTests
 		return box;
 	}
 
-	internal static TestHealth Body(float x, float y)
+	/// <summary>A floating body with 10 health.</summary>
+	internal static EnemyHealth Body(float x, float y)
 	{
 		var go = Box(x, y).gameObject;
 		go.AddComponent<Rigidbody2D>().gravityScale = 0;
-		return go.AddComponent<TestHealth>();
+		return With(go.AddComponent<EnemyHealth>(), ("maxHealth", 10));
 	}
 
 	static T Sees<T>(T d, float radius = 3) where T : DetectorBase
@@ -92,8 +85,8 @@ public class HazardTests
 		cam.target = cam.transform;
 		typeof(SceneSingleton<CameraFollow>).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, cam);
 		var fx = Off<SceneEffects>(0, typeof(AudioSource), typeof(ParticleSystem));
-		foreach (var f in new[] { "blood", "coin", "explosion", "bigExplosion" }) Set(fx, f + "Source", fx.GetComponent<AudioSource>());
-		foreach (var f in new[] { "explosion", "bigExplosion" }) Set(fx, f + "Particle", fx.GetComponent<ParticleSystem>());
+		foreach (var f in typeof(SceneEffects).GetFields(BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly))
+			f.SetValue(fx, fx.GetComponent(f.FieldType));
 		fx.gameObject.SetActive(true);
 		return fx;
 	}
@@ -184,16 +177,16 @@ public class HazardTests
 		var sounds = Sounds<EnemySounds>(mine, "detection", "activeEnemyState");
 		var light = Child(mine, typeof(Signal)).GetComponent<SpriteRenderer>();
 		mine.gameObject.SetActive(true);
-		TestHealth near = Body(2, 0), far = Body(9, 0);
+		EnemyHealth near = Body(2, 0), far = Body(9, 0);
 		Frame();
 		Assert.Equal((EnemyState.Active, 2, Color.red), (mine.currentState, sounds.oneShots, light.color));
 		Advance(0.4f);
-		Assert.Equal(0, near.taken);
+		Assert.Equal(10, near.Health);
 		Advance(0.2f);
 		Assert.True(mine == null && fx.GetComponent<AudioSource>().isPlaying && fx.transform.position == Vector3.right);
 		// Impulse 5 x (1 - 1/5) at distance 1 of the repulsion radius 5.
-		Assert.Equal((3, 4f), (near.taken, near.GetComponent<Rigidbody2D>().velocity.x));
-		Assert.Equal((0, Vector2.zero), (far.taken, far.GetComponent<Rigidbody2D>().velocity));
+		Assert.Equal((7, 4f), (near.Health, near.GetComponent<Rigidbody2D>().velocity.x));
+		Assert.Equal((10, Vector2.zero), (far.Health, far.GetComponent<Rigidbody2D>().velocity));
 	}
 
 	[Fact]
@@ -221,7 +214,7 @@ public class HazardTests
 		Advance(0.5f);
 		Assert.True(mine == null && GameObject.Find("ParticleSystem(Clone)") != null);
 		// Through the mine's DamageDealer.
-		Assert.Equal(5, body.taken);
+		Assert.Equal(5, body.Health);
 	}
 
 	[Fact]
@@ -247,7 +240,7 @@ public class HazardTests
 		Advance(0.15f);
 		Assert.False(box.GetComponent<BoxCollider2D>().enabled);
 		Advance(0.15f);
-		Assert.True(box == null && crate.taken == 4);
+		Assert.True(box == null && crate.Health == 6);
 	}
 
 	[Fact]
@@ -267,10 +260,10 @@ public class HazardTests
 		drop.main.startSpeed = 4;
 		drop.shape.enabled = false;
 		bomb.gameObject.SetActive(true);
-		TestHealth below = Body(0, -3), aside = Body(3, -2);
+		EnemyHealth below = Body(0, -3), aside = Body(3, -2);
 		Advance(1);
 		Assert.Same(opened, bomb.GetComponent<SpriteRenderer>().sprite);
-		Assert.Equal((2, 0, 1), (below.taken, aside.taken, sounds.oneShots));
+		Assert.Equal((8, 10, 1), (below.Health, aside.Health, sounds.oneShots));
 		Assert.InRange(fx.transform.position.y, -2f, -1.84f);
 
 		// The upside bomb scatters five particles, freezes them and links 0-1 and 2-3.
@@ -307,15 +300,15 @@ public class HazardTests
 		void Cross() { At(body, 0, 0); Frame(); At(body, 0, 5); Frame(); }
 		Advance(0.5f);
 		Cross();
-		Assert.Equal(0, body.taken);
+		Assert.Equal(10, body.Health);
 		Advance(0.7f);
 		Assert.True(laser.working && laser.GetComponent<LineRenderer>().enabled && sound.isPlaying);
 		Cross();
-		Assert.Equal(1, body.taken);
+		Assert.Equal(9, body.Health);
 		Advance(1);
 		Assert.False(laser.working || sound.isPlaying);
 		Cross();
-		Assert.Equal(1, body.taken);
+		Assert.Equal(9, body.Health);
 		// Disabled 0.25 s into its sleep; enabled 2.4 s later it resumes where its cycle would be.
 		laser.gameObject.SetActive(false);
 		Advance(2.4f);

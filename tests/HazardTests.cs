@@ -83,6 +83,7 @@ public class HazardTests
 	{
 		var cam = new GameObject().AddComponent<CameraFollow>();
 		cam.target = cam.transform;
+		// Registered as the scene's camera, whether or not CameraFollow registers itself.
 		typeof(SceneSingleton<CameraFollow>).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, cam);
 		var fx = Off<SceneEffects>(0, typeof(AudioSource), typeof(ParticleSystem));
 		foreach (var f in typeof(SceneEffects).GetFields(BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly))

@@ -122,9 +122,10 @@ public static class Scenes
 		return dialog;
 	}
 
-	/// <summary>Registers the loader and Home scenes.</summary>
+	/// <summary>Registers the loader, Home and results scenes.</summary>
 	public static void AddMenus()
 	{
+		Engine.AddScene(Constants.Scenes.postLevel, PostLevel);
 		Engine.AddScene(Constants.Scenes.sceneLoader, () =>
 		{
 			var loader = Inactive("SceneLoader").AddComponent<SceneLoaderMananger>();
@@ -140,6 +141,42 @@ public static class Scenes
 			Engine.Set(filler, "content", filler.transform);
 			filler.gameObject.SetActive(true);
 		});
+	}
+
+	/// <summary>What each level holds besides its layout: the camera and the scene's effects, each with its particles and sound.</summary>
+	public static SceneEffects LevelBasics()
+	{
+		new GameObject("Camera", typeof(Camera)).AddComponent<CameraFollow>();
+		var effects = Inactive("Effects").AddComponent<SceneEffects>();
+		foreach (var name in new[] { "blood", "noBlood", "coin", "explosion", "bigExplosion" })
+		{
+			var particles = new GameObject(name).AddComponent<ParticleSystem>();
+			particles.main.playOnAwake = false;
+			Engine.Set(effects, name + "Particle", particles);
+			if (name != "noBlood")
+				Engine.Set(effects, name + "Source", particles.gameObject.AddComponent<AudioSource>());
+		}
+		effects.gameObject.SetActive(true);
+		return effects;
+	}
+
+	/// <summary>The results scene: the lift that rises to its centre point, the panel and its texts.</summary>
+	public static void PostLevel()
+	{
+		var canvas = new GameObject("Canvas", typeof(RectTransform)).transform;
+		var results = Inactive("PostLevel").AddComponent<PostLevelManager>();
+		Engine.Set(results, "lift", new GameObject("Lift").transform);
+		foreach (var (field, y) in new[] { ("centerPoint", 5f), ("outPoint", 10f) })
+		{
+			var point = new GameObject(field).transform;
+			point.position = new Vector3(0, y);
+			Engine.Set(results, field, point);
+		}
+		var panel = new GameObject("Complete").AddComponent<DialogPanel>();
+		Engine.Set(results, "completeDialog", Engine.Set(panel, "dialog", panel.transform));
+		foreach (var field in new[] { "coinText", "deathsText", "timeText", "enemiesText" })
+			Engine.Set(results, field, Ui<Text>(field, canvas));
+		results.gameObject.SetActive(true);
 	}
 
 	public static LevelItem LevelItemPrefab()

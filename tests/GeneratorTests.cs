@@ -53,28 +53,7 @@ public class GeneratorTests
 			Engine.Set(manager.GetComponent<GeneratorManager>(), "enemyInfos", new List<EnemyInfo> { info });
 			manager.SetActive(true);
 			new GameObject("Respawner").AddComponent<Respawner>();
-			new GameObject("Camera").AddComponent<CameraFollow>();
-			var effects = Scenes.Inactive("SceneEffects", null, typeof(AudioSource));
-			var sceneEffects = effects.AddComponent<SceneEffects>();
-			foreach (var field in new[] { "bloodSource", "coinSource", "explosionSource", "bigExplosionSource" })
-				Engine.Set(sceneEffects, field, effects.GetComponent<AudioSource>());
-			effects.SetActive(true);
-		});
-	}
-
-	static void AddPostLevel()
-	{
-		Engine.AddScene("PostLevel", () =>
-		{
-			var post = Scenes.Inactive("PostLevel").AddComponent<PostLevelManager>();
-			var panel = Scenes.Ui<DialogPanel>("Complete", post.transform);
-			Engine.Set(panel, "dialog", panel.transform);
-			Engine.Set(post, "completeDialog", panel);
-			foreach (var field in new[] { "lift", "centerPoint", "outPoint" })
-				Engine.Set(post, field, new GameObject(field).transform);
-			foreach (var field in new[] { "coinText", "deathsText", "timeText", "enemiesText" })
-				Engine.Set(post, field, Scenes.Ui<Text>(field, post.transform));
-			post.gameObject.SetActive(true);
+			Scenes.LevelBasics();
 		});
 	}
 
@@ -87,7 +66,6 @@ public class GeneratorTests
 	{
 		World.Start();
 		AddGenerator(1);
-		AddPostLevel();
 		Scenes.Dialog<GeneratorDialog>("GeneratorDialog", DialogSystem.Instance.transform).Begin(2);
 		Engine.Advance(1);
 

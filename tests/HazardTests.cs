@@ -1,6 +1,5 @@
 // J15-J19: detectors, turrets, mines and boxes, bombs and the static laser, driven by the frame loop.
 using System;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 using static UnityEngine.Engine;
@@ -76,20 +75,6 @@ public class HazardTests
 		ps.emission.rateOverTime = 0;
 		ps.emission.SetBursts(new[] { new ParticleSystem.Burst(0, count) });
 		return ps;
-	}
-
-	/// <summary>The scene's camera and effects, which hazards shake and play.</summary>
-	internal static SceneEffects Effects()
-	{
-		var cam = new GameObject().AddComponent<CameraFollow>();
-		cam.target = cam.transform;
-		// Registered as the scene's camera, whether or not CameraFollow registers itself.
-		typeof(SceneSingleton<CameraFollow>).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, cam);
-		var fx = Off<SceneEffects>(0, typeof(AudioSource), typeof(ParticleSystem));
-		foreach (var f in typeof(SceneEffects).GetFields(BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.DeclaredOnly))
-			f.SetValue(fx, fx.GetComponent(f.FieldType));
-		fx.gameObject.SetActive(true);
-		return fx;
 	}
 
 	[Fact]
@@ -172,7 +157,7 @@ public class HazardTests
 	public void ExplodingMineDamagesAndPushesWhatIsNear()
 	{
 		World.Reset();
-		var fx = Effects();
+		var fx = Scenes.LevelBasics();
 		var mine = Mine(Off<ExplodingMine>(1, typeof(EnemyHealth)), 0.5f, 2, 3);
 		Sees(With(mine, ("repulsionMask", Targets)).GetComponent<CircleDetector>(), 1.5f);
 		var sounds = Sounds<EnemySounds>(mine, "detection", "activeEnemyState");
@@ -184,7 +169,8 @@ public class HazardTests
 		Advance(0.4f);
 		Assert.Equal(10, near.Health);
 		Advance(0.2f);
-		Assert.True(mine == null && fx.GetComponent<AudioSource>().isPlaying && fx.transform.position == Vector3.right);
+		var boom = (AudioSource)Get(fx, "explosionSource");
+		Assert.True(mine == null && boom.isPlaying && boom.transform.position == Vector3.right);
 		// Impulse 5 x (1 - 1/5) at distance 1 of the repulsion radius 5.
 		Assert.Equal((7, 4f), (near.Health, near.GetComponent<Rigidbody2D>().velocity.x));
 		Assert.Equal((10, Vector2.zero), (far.Health, far.GetComponent<Rigidbody2D>().velocity));
@@ -194,7 +180,7 @@ public class HazardTests
 	public void MineArmsOnceAndDisarmedInTimeStays()
 	{
 		World.Reset();
-		Effects();
+		Scenes.LevelBasics();
 		var mine = Mine(Off<ElectroMine>(0), 0.5f, 3, 1);
 		Sees(With(mine, ("dischargePrefab", Prefab<ParticleSystem>())).GetComponent<FieldDetector>());
 		With(mine.gameObject.AddComponent<DamageDealer>(), ("damage", 5));
@@ -222,7 +208,7 @@ public class HazardTests
 	public void BoxKeepsHealthBelowItsVelocityGateAndExplodesWhenEmptied()
 	{
 		World.Reset();
-		Effects();
+		Scenes.LevelBasics();
 		var spikes = Box(2, 0, 0);
 		spikes.isTrigger = true;
 		With(spikes.gameObject.AddComponent<DamageDealer>(), ("damage", 2), ("onTriggerEnter2D", true));
@@ -248,7 +234,7 @@ public class HazardTests
 	public void BombsExplodeWhereTheirParticlesEndAndLinkThem()
 	{
 		World.Reset();
-		var fx = Effects();
+		var fx = Scenes.LevelBasics();
 		var bomb = Mine(Off<DownsideBomb>(0), 0.2f, 1, 2);
 		Sees(With(bomb.GetComponent<RayDetector>(), ("distance", 5f), ("direction", Vector2.down)));
 		var opened = new Sprite();
@@ -265,7 +251,7 @@ public class HazardTests
 		Advance(1);
 		Assert.Same(opened, bomb.GetComponent<SpriteRenderer>().sprite);
 		Assert.Equal((8, 10, 1), (below.Health, aside.Health, sounds.oneShots));
-		Assert.InRange(fx.transform.position.y, -2f, -1.84f);
+		Assert.InRange(((AudioSource)Get(fx, "explosionSource")).transform.position.y, -2f, -1.84f);
 
 		// The upside bomb scatters five particles, freezes them and links 0-1 and 2-3.
 		var up = Off<UpsideBomb>(20);

@@ -30,17 +30,7 @@ public class LevelTests
 	/// </summary>
 	static void Level(bool tutorial = false)
 	{
-		var fx = Scenes.Inactive("Effects").AddComponent<SceneEffects>();
-		foreach (var f in new[] { "blood", "noBlood", "coin", "explosion", "bigExplosion" })
-		{
-			var ps = new GameObject(f).AddComponent<ParticleSystem>();
-			ps.main.playOnAwake = false;
-			Engine.Set(fx, f + "Particle", ps);
-			if (f != "noBlood")
-				Engine.Set(fx, f + "Source", ps.gameObject.AddComponent<AudioSource>());
-		}
-		fx.gameObject.SetActive(true);
-		new GameObject("Camera", typeof(Camera)).AddComponent<CameraFollow>().offset = new Vector3(0, 1, -10);
+		Scenes.LevelBasics();
 		new GameObject("Events", typeof(EventSystem)).AddComponent<EventSystemUpdater>();
 		Box("Floor", 0, -0.5f, 40, 1);
 		Box("Wall", -5.5f, 4, 1, 8);
@@ -60,30 +50,11 @@ public class LevelTests
 		panel.gameObject.SetActive(true);
 	}
 
-	static void PostLevel()
-	{
-		var canvas = new GameObject("Canvas", typeof(RectTransform)).transform;
-		var results = Scenes.Inactive("PostLevel").AddComponent<PostLevelManager>();
-		Engine.Set(results, "lift", new GameObject("Lift").transform);
-		foreach (var (f, y) in new[] { ("centerPoint", 5f), ("outPoint", 10f) })
-		{
-			var point = new GameObject(f).transform;
-			point.position = new Vector3(0, y);
-			Engine.Set(results, f, point);
-		}
-		var panel = new GameObject("Complete").AddComponent<DialogPanel>();
-		Engine.Set(results, "completeDialog", Engine.Set(panel, "dialog", panel.transform));
-		foreach (var f in new[] { "coinText", "deathsText", "timeText", "enemiesText" })
-			Engine.Set(results, f, Scenes.Ui<Text>(f, canvas));
-		results.gameObject.SetActive(true);
-	}
-
 	static GameManager Start()
 	{
 		var manager = World.Start();
 		Engine.AddScene("L1", () => Level());
 		Engine.AddScene("L2", () => Level());
-		Engine.AddScene("PostLevel", PostLevel);
 		Engine.AddScene("Tutorial", () => Level(true));
 		return manager;
 	}
@@ -219,12 +190,12 @@ public class LevelTests
 	{
 		InLevel();
 		var camera = CameraFollow.sceneInstance.transform;
-		Assert.Equal(new Vector3(0, 1.5f, -10), camera.position);
+		Assert.Equal(new Vector3(0, 0.5f), camera.position);
 		CameraFollow.sceneInstance.Shake(0.75f);
 		Engine.Frame();
-		Assert.NotEqual(new Vector3(0, 1.5f, -10), camera.position);
+		Assert.NotEqual(new Vector3(0, 0.5f), camera.position);
 		Engine.Advance(0.4f);
-		Assert.Equal(new Vector3(0, 1.5f, -10), camera.position);
+		Assert.Equal(new Vector3(0, 0.5f), camera.position);
 	}
 
 	[Fact]

@@ -53,7 +53,7 @@ public class PropTests
 	public void ZonesRingAndScreenProps()
 	{
 		World.Start();
-		Effects();
+		Scenes.LevelBasics();
 		var hint = Scenes.Dialog<Dialog>("Hint", DialogSystem.Instance.transform);
 		Zone<DialogTrigger>(0).dialogName = "Hint";
 		var panel = new GameObject().AddComponent<FloatingPanel>();

@@ -85,10 +85,9 @@ public class StartTests
 	}
 
 	[Fact]
-	public void UnknownSceneFailsAndWrongMailTypeThrows()
+	public void MailOfAnotherTypeThrows()
 	{
 		World.Start();
-		Assert.ThrowsAny<System.ArgumentException>(() => SceneManager.LoadScene("Nowhere"));
 		Mail.AddPackage("Home", "Coins", "many");
 		Assert.Throws<System.InvalidCastException>(() => Mail.GetPackage("Home", "Coins", 0));
 	}

@@ -10,13 +10,9 @@ namespace CnControls
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         static readonly Dictionary<string, Button> buttons = new Dictionary<string, Button>();
 
-        CnInputManager() { }
-
         public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out var v) ? v : 0f;
         public static float GetAxisRaw(string axisName) => GetAxis(axisName); // no smoothing here: both are the set value
-        public static bool GetButton(string buttonName) => buttons.TryGetValue(buttonName, out var b) && b.pressed;
         public static bool GetButtonDown(string buttonName) => buttons.TryGetValue(buttonName, out var b) && b.pressed && b.downFrame == Time.frameCount;
-        public static bool GetButtonUp(string buttonName) => buttons.TryGetValue(buttonName, out var b) && !b.pressed && b.upFrame == Time.frameCount;
 
         /// <summary>Host/test input: the axis value from now on (clamped to -1..1).</summary>
         public static void SetAxis(string axisName, float value) => axes[axisName] = System.Math.Clamp(value, -1f, 1f);

@@ -15,9 +15,9 @@ namespace DG.Tweening
 	public delegate void TweenCallback();
 
 	/// <summary>Unset means the default ease, OutQuad.</summary>
-	public enum Ease { Unset, Linear, InSine, OutSine, InOutSine, InQuad, OutQuad, InOutQuad, InCubic, OutCubic, InOutCubic, InBack, OutBack, InOutBack }
+	public enum Ease { Unset, Linear, InSine, OutSine, InOutSine, InQuad, InOutQuad, InCubic, OutCubic, InOutCubic, InBack, OutBack, InOutBack }
 
-	public enum RotateMode { Fast, FastBeyond360, WorldAxisAdd, LocalAxisAdd }
+	public enum RotateMode { Fast, WorldAxisAdd, LocalAxisAdd }
 
 	public abstract class Tween
 	{
@@ -26,7 +26,6 @@ namespace DG.Tweening
 		internal int loops = 1, loopsDone;
 		internal bool unscaled, started, killed, sequenced;
 		internal object target;
-		internal TweenCallback onComplete;
 
 		internal float FullDuration => loops < 0 ? float.PositiveInfinity : duration * loops;
 
@@ -120,7 +119,7 @@ namespace DG.Tweening
 				if (it.callback != null) { it.done = true; it.callback(); continue; }
 				var tw = it.tween;
 				if (tw.killed) { it.done = true; continue; }
-				if (tw.MoveTo(Math.Min(position - it.time, tw.FullDuration)) && !tw.killed) { it.done = true; tw.onComplete?.Invoke(); }
+				if (tw.MoveTo(Math.Min(position - it.time, tw.FullDuration)) && !tw.killed) it.done = true;
 			}
 		}
 
@@ -139,9 +138,6 @@ namespace DG.Tweening
 		static readonly List<Tween> tweens = new List<Tween>();
 
 		public static Sequence Sequence() => Add(new Sequence());
-
-		public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
-			=> Make(getter, setter, endValue, duration, (a, b, p) => a + (b - a) * p, null);
 
 		public static Tweener To(DOGetter<int> getter, DOSetter<int> setter, int endValue, float duration)
 			=> Make(getter, setter, endValue, duration, (a, b, p) => (int)Math.Round(a + (b - a) * (double)p), null);
@@ -173,7 +169,6 @@ namespace DG.Tweening
 		{
 			t.killed = true;
 			tweens.Remove(t);
-			t.onComplete?.Invoke();
 		}
 
 		/// <summary>Engine hook: drops every tween when the host resets the engine.</summary>
@@ -191,7 +186,6 @@ namespace DG.Tweening
 		public static T SetUpdate<T>(this T t, bool isIndependentUpdate) where T : Tween { t.unscaled = isIndependentUpdate; return t; }
 		/// <summary>-1 loops forever (restarting each loop).</summary>
 		public static T SetLoops<T>(this T t, int loops) where T : Tween { t.loops = loops == 0 ? 1 : loops; return t; }
-		public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
 	}
 
 	public static class TweenExtensions

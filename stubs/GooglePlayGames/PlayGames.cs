@@ -67,9 +67,6 @@ namespace GooglePlayGames.BasicApi.SavedGame
     {
         bool IsOpen { get; }
         string Filename { get; }
-        string Description { get; }
-        TimeSpan TotalTimePlayed { get; }
-        DateTime LastModifiedTimestamp { get; }
     }
 
     /// <summary>A saved game held in memory: its metadata, data and PNG cover.</summary>

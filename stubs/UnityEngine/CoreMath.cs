@@ -16,15 +16,11 @@ namespace UnityEngine
 		public float magnitude => (float)Math.Sqrt(x * x + y * y);
 		public float sqrMagnitude => x * x + y * y;
 		public Vector2 normalized { get { var m = magnitude; return m > 1e-5f ? this / m : zero; } }
-		public void Normalize() { this = normalized; }
 		public float this[int i] { get => i == 0 ? x : y; set { if (i == 0) x = value; else y = value; } }
 		public static float Distance(Vector2 a, Vector2 b) => (a - b).magnitude;
 		public static float Dot(Vector2 a, Vector2 b) => a.x * b.x + a.y * b.y;
-		public static Vector2 Lerp(Vector2 a, Vector2 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
-		public static Vector2 MoveTowards(Vector2 a, Vector2 b, float d) { var v = b - a; var m = v.magnitude; return m <= d || m == 0 ? b : a + v / m * d; }
 		public static float Angle(Vector2 a, Vector2 b) { var d = Mathf.Clamp(Dot(a.normalized, b.normalized), -1, 1); return (float)Math.Acos(d) * Mathf.Rad2Deg; }
 		public static float SignedAngle(Vector2 a, Vector2 b) => Angle(a, b) * Math.Sign(a.x * b.y - a.y * b.x);
-		public static Vector2 Scale(Vector2 a, Vector2 b) => new Vector2(a.x * b.x, a.y * b.y);
 		public static float SqrMagnitude(Vector2 a) => a.sqrMagnitude;
 		/// <summary>Critically damped spring toward target, its speed capped at maxSpeed.</summary>
 		public static Vector2 SmoothDamp(Vector2 current, Vector2 target, ref Vector2 velocity, float smoothTime, float maxSpeed, float deltaTime)
@@ -64,25 +60,18 @@ namespace UnityEngine
 		public static Vector3 zero => new Vector3(0, 0, 0);
 		public static Vector3 one => new Vector3(1, 1, 1);
 		public static Vector3 up => new Vector3(0, 1, 0);
-		public static Vector3 down => new Vector3(0, -1, 0);
 		public static Vector3 left => new Vector3(-1, 0, 0);
 		public static Vector3 right => new Vector3(1, 0, 0);
 		public static Vector3 forward => new Vector3(0, 0, 1);
-		public static Vector3 back => new Vector3(0, 0, -1);
 		public float magnitude => (float)Math.Sqrt(x * x + y * y + z * z);
 		public float sqrMagnitude => x * x + y * y + z * z;
 		public Vector3 normalized { get { var m = magnitude; return m > 1e-5f ? this / m : zero; } }
-		public void Normalize() { this = normalized; }
-		public float this[int i] { get => i == 0 ? x : i == 1 ? y : z; set { if (i == 0) x = value; else if (i == 1) y = value; else z = value; } }
 		public static float Distance(Vector3 a, Vector3 b) => (a - b).magnitude;
 		public static float Dot(Vector3 a, Vector3 b) => a.x * b.x + a.y * b.y + a.z * b.z;
 		public static Vector3 Cross(Vector3 a, Vector3 b) => new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
 		public static Vector3 Lerp(Vector3 a, Vector3 b, float t) { t = Mathf.Clamp01(t); return a + (b - a) * t; }
-		public static Vector3 LerpUnclamped(Vector3 a, Vector3 b, float t) => a + (b - a) * t;
-		public static Vector3 MoveTowards(Vector3 a, Vector3 b, float d) { var v = b - a; var m = v.magnitude; return m <= d || m == 0 ? b : a + v / m * d; }
 		public static Vector3 Scale(Vector3 a, Vector3 b) => new Vector3(a.x * b.x, a.y * b.y, a.z * b.z);
 		public void Scale(Vector3 s) { x *= s.x; y *= s.y; z *= s.z; }
-		public static Vector3 Project(Vector3 v, Vector3 n) { var d = Dot(n, n); return d < 1e-10f ? zero : n * (Dot(v, n) / d); }
 		public static float Angle(Vector3 a, Vector3 b) { var d = Mathf.Clamp(Dot(a.normalized, b.normalized), -1, 1); return (float)Math.Acos(d) * Mathf.Rad2Deg; }
 		public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);
 		public static Vector3 operator -(Vector3 a, Vector3 b) => new Vector3(a.x - b.x, a.y - b.y, a.z - b.z);
@@ -95,13 +84,6 @@ namespace UnityEngine
 		public override bool Equals(object o) => o is Vector3 v && v.x == x && v.y == y && v.z == z;
 		public override int GetHashCode() => HashCode.Combine(x, y, z);
 		public override string ToString() => $"({x:F2}, {y:F2}, {z:F2})";
-	}
-
-	public struct Vector4
-	{
-		public float x, y, z, w;
-		public Vector4(float x, float y, float z, float w) { this.x = x; this.y = y; this.z = z; this.w = w; }
-		public override string ToString() => $"({x:F2}, {y:F2}, {z:F2}, {w:F2})";
 	}
 
 	public struct Quaternion
@@ -214,36 +196,19 @@ namespace UnityEngine
 		public const float Deg2Rad = PI / 180f;
 		public const float Rad2Deg = 180f / PI;
 		public const float Infinity = float.PositiveInfinity;
-		public const float Epsilon = float.Epsilon;
 		public static float Abs(float v) => Math.Abs(v);
-		public static int Abs(int v) => Math.Abs(v);
 		public static float Sign(float v) => v >= 0 ? 1 : -1;
-		public static float Min(float a, float b) => a < b ? a : b;
 		public static float Max(float a, float b) => a > b ? a : b;
-		public static int Min(int a, int b) => a < b ? a : b;
-		public static int Max(int a, int b) => a > b ? a : b;
 		public static float Clamp(float v, float min, float max) => v < min ? min : v > max ? max : v;
 		public static int Clamp(int v, int min, int max) => v < min ? min : v > max ? max : v;
 		public static float Clamp01(float v) => Clamp(v, 0, 1);
 		public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
-		public static float LerpUnclamped(float a, float b, float t) => a + (b - a) * t;
-		public static float InverseLerp(float a, float b, float v) => a == b ? 0 : Clamp01((v - a) / (b - a));
 		public static float MoveTowards(float a, float b, float d) => Math.Abs(b - a) <= d ? b : a + Math.Sign(b - a) * d;
 		public static float Repeat(float t, float length) => Clamp(t - (float)Math.Floor(t / length) * length, 0, length);
-		public static float PingPong(float t, float length) { t = Repeat(t, length * 2); return length - Math.Abs(t - length); }
 		public static float Sqrt(float v) => (float)Math.Sqrt(v);
-		public static float Pow(float v, float p) => (float)Math.Pow(v, p);
 		public static float Sin(float v) => (float)Math.Sin(v);
 		public static float Cos(float v) => (float)Math.Cos(v);
-		public static float Atan2(float y, float x) => (float)Math.Atan2(y, x);
-		public static float Floor(float v) => (float)Math.Floor(v);
-		public static float Ceil(float v) => (float)Math.Ceiling(v);
-		public static int FloorToInt(float v) => (int)Math.Floor(v);
-		public static int CeilToInt(float v) => (int)Math.Ceiling(v);
 		public static int RoundToInt(float v) => (int)Math.Round(v, MidpointRounding.ToEven);
-		public static float Round(float v) => (float)Math.Round(v, MidpointRounding.ToEven);
-		public static bool Approximately(float a, float b) => Math.Abs(a - b) < Math.Max(1e-6f * Math.Max(Math.Abs(a), Math.Abs(b)), 1e-6f);
-		public static float DeltaAngle(float a, float b) { var d = Repeat(b - a, 360); return d > 180 ? d - 360 : d; }
 	}
 
 	public struct Color
@@ -251,15 +216,10 @@ namespace UnityEngine
 		public float r, g, b, a;
 		public Color(float r, float g, float b, float a = 1) { this.r = r; this.g = g; this.b = b; this.a = a; }
 		public static Color white => new Color(1, 1, 1);
-		public static Color black => new Color(0, 0, 0);
 		public static Color red => new Color(1, 0, 0);
 		public static Color green => new Color(0, 1, 0);
-		public static Color blue => new Color(0, 0, 1);
-		public static Color yellow => new Color(1, 0.92f, 0.016f);
 		public static Color cyan => new Color(0, 1, 1);
 		public static Color gray => new Color(0.5f, 0.5f, 0.5f);
-		public static Color clear => new Color(0, 0, 0, 0);
-		public static Color Lerp(Color x, Color y, float t) { t = Mathf.Clamp01(t); return new Color(x.r + (y.r - x.r) * t, x.g + (y.g - x.g) * t, x.b + (y.b - x.b) * t, x.a + (y.a - x.a) * t); }
 		public static bool operator ==(Color x, Color y) => x.r == y.r && x.g == y.g && x.b == y.b && x.a == y.a;
 		public static bool operator !=(Color x, Color y) => !(x == y);
 		public override bool Equals(object o) => o is Color c && c == this;
@@ -273,26 +233,16 @@ namespace UnityEngine
 		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
 		public Vector2 min => new Vector2(x, y);
 		public Vector2 max => new Vector2(x + width, y + height);
-		public Vector2 center => new Vector2(x + width / 2, y + height / 2);
 		public Vector2 size => new Vector2(width, height);
-		public bool Contains(Vector2 p) => p.x >= x && p.x < x + width && p.y >= y && p.y < y + height;
 	}
 
 	public struct Bounds
 	{
 		public Vector3 center, extents;
-		public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size / 2; }
-		public Vector3 size { get => extents * 2; set => extents = value / 2; }
 		public Vector3 min => center - extents;
 		public Vector3 max => center + extents;
 		public void SetMinMax(Vector3 min, Vector3 max) { extents = (max - min) / 2; center = min + extents; }
 		public bool Contains(Vector3 p) => p.x >= min.x && p.x <= max.x && p.y >= min.y && p.y <= max.y && p.z >= min.z && p.z <= max.z;
-		public void Encapsulate(Vector3 p)
-		{
-			var lo = new Vector3(Math.Min(min.x, p.x), Math.Min(min.y, p.y), Math.Min(min.z, p.z));
-			var hi = new Vector3(Math.Max(max.x, p.x), Math.Max(max.y, p.y), Math.Max(max.z, p.z));
-			SetMinMax(lo, hi);
-		}
 	}
 
 	/// <summary>Seedable random numbers; Engine.Reset seeds it anew.</summary>
@@ -332,7 +282,6 @@ namespace UnityEngine
 			}
 			return i;
 		}
-		public static string LayerToName(int layer) => layer >= 0 && layer < names.Count ? names[layer] : "";
 		public static int GetMask(params string[] layers)
 		{
 			var m = 0;

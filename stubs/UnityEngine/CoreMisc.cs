@@ -33,7 +33,6 @@ namespace UnityEngine
 	{
 		public static readonly List<string> errors = new List<string>();
 		public static void Log(object message) => Console.WriteLine(message);
-		public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
 		public static void LogError(object message)
 		{
 			errors.Add(message?.ToString());
@@ -106,14 +105,11 @@ namespace UnityEngine
 	{
 		public bool enabled = true;
 		public Material sharedMaterial;
-		public Material material { get => sharedMaterial ??= new Material(); set => sharedMaterial = value; }
-		public int sortingOrder;
 	}
 	public class SpriteRenderer : Renderer
 	{
 		public Sprite sprite;
 		public Color color = Color.white;
-		public bool flipX, flipY;
 	}
 	public class MeshRenderer : Renderer { }
 	public class MeshFilter : Component { public Mesh mesh; }
@@ -169,9 +165,7 @@ namespace UnityEngine
 	/// <summary>Plays nothing; keeps whether it plays, what it played last and its settings.</summary>
 	public class AudioSource : Behaviour
 	{
-		public AudioClip clip;
 		public float volume = 1, pitch = 1;
-		public bool loop, mute;
 		public bool isPlaying { get; private set; }
 		public AudioClip lastOneShot { get; private set; }
 		public int oneShots { get; private set; }
@@ -182,7 +176,7 @@ namespace UnityEngine
 		public void PlayOneShot(AudioClip shot) { lastOneShot = shot; oneShots++; }
 	}
 
-	public enum WrapMode { Default = 0, Once = 1, Loop = 2, PingPong = 4, ClampForever = 8 }
+	public enum WrapMode { Loop = 2 }
 
 	public class AnimationCurve
 	{

@@ -8,13 +8,12 @@ using UnityEngine.SceneManagement;
 
 namespace UnityEngine
 {
-	public enum HideFlags { None = 0, HideInHierarchy = 1, HideInInspector = 2, DontSave = 52, HideAndDontSave = 61 }
+	public enum HideFlags { HideInHierarchy = 1 }
 	public enum SendMessageOptions { RequireReceiver, DontRequireReceiver }
 
 	public class Object
 	{
 		[NonSerialized] internal bool destroyed;
-		[NonSerialized] internal bool destroyQueued;
 		[NonSerialized] string objectName;
 		public HideFlags hideFlags;
 
@@ -30,7 +29,6 @@ namespace UnityEngine
 		public override string ToString() => name + " (" + GetType().Name + ")";
 
 		public static void Destroy(Object obj) => Engine.Destroy(obj, 0);
-		public static void Destroy(Object obj, float t) => Engine.Destroy(obj, t);
 		public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
 		public static void DontDestroyOnLoad(Object obj)
 		{
@@ -44,7 +42,6 @@ namespace UnityEngine
 		public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object => (T)Engine.Clone(original, parent, worldPositionStays, null, null);
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Engine.Clone(original, null, false, position, rotation);
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Engine.Clone(original, parent, false, position, rotation);
-		public static Object Instantiate(Object original) => Engine.Clone(original, null, false, null, null);
 
 		public static T FindObjectOfType<T>(bool includeInactive = false) where T : Object => FindObjectsOfType<T>(includeInactive).FirstOrDefault();
 		public static T[] FindObjectsOfType<T>(bool includeInactive = false) where T : Object => Engine.Live<T>().Where(o => includeInactive
@@ -71,7 +68,6 @@ namespace UnityEngine
 				AddComponent(t);
 		}
 
-		public GameObject gameObject => this;
 		public Transform transform => (Transform)components[0];
 		public bool activeSelf => active;
 		public bool activeInHierarchy => active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
@@ -151,15 +147,12 @@ namespace UnityEngine
 		public GameObject gameObject => go;
 		public Transform transform => go.transform;
 		public override string name { get => go.name; set => go.name = value; }
-		public string tag { get => go.tag; set => go.tag = value; }
 		public bool CompareTag(string t) => go.tag == t;
-		public Component GetComponent(Type type) => go.GetComponent(type);
 		public T GetComponent<T>() => go.GetComponent<T>();
 		public T[] GetComponents<T>() => go.GetComponents<T>();
 		public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
 		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
 		public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver) => go.SendMessage(methodName, value, options);
 	}
 
 	public class Behaviour : Component
@@ -189,14 +182,9 @@ namespace UnityEngine
 			var m = Engine.Find(GetType(), methodName);
 			return Engine.StartCoroutine(this, (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value }), methodName);
 		}
-		public void StopCoroutine(string methodName) => Engine.coroutines.RemoveAll(c => c.owner == this && c.name == methodName);
-		public void StopCoroutine(IEnumerator routine) => Engine.coroutines.RemoveAll(c => c.owner == this && c.Runs(routine));
 		public void StopCoroutine(Coroutine routine) => Engine.coroutines.Remove(routine);
 		public void StopAllCoroutines() => Engine.coroutines.RemoveAll(c => c.owner == this);
 		public void Invoke(string methodName, float time) => Engine.invokes.Add((this, methodName, Time.time + time));
-		public void CancelInvoke() => Engine.invokes.RemoveAll(i => i.owner == this);
-		public void CancelInvoke(string methodName) => Engine.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
-		public bool IsInvoking(string methodName) => Engine.invokes.Any(i => i.owner == this && i.method == methodName);
 	}
 
 	public class Transform : Component, IEnumerable
@@ -228,7 +216,6 @@ namespace UnityEngine
 		public Vector3 lossyScale => parentTransform == null ? localScale : Vector3.Scale(parentTransform.lossyScale, localScale);
 		public Vector3 right => rotation * Vector3.right;
 		public Vector3 up => rotation * Vector3.up;
-		public Vector3 forward => rotation * Vector3.forward;
 
 		public Vector3 TransformPoint(Vector3 p) => TransformVector(p) + position;
 		public Vector3 TransformVector(Vector3 v)
@@ -243,13 +230,8 @@ namespace UnityEngine
 			var v = Quaternion.Inverse(localRotation) * (local - localPosition);
 			return new Vector3(Div(v.x, localScale.x), Div(v.y, localScale.y), Div(v.z, localScale.z));
 		}
-		public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
 		static float Div(float a, float b) => b == 0 ? 0 : a / b;
 
-		public void Translate(Vector3 v) => localPosition += v;
-		public void Rotate(Vector3 euler) => localRotation = localRotation * Quaternion.Euler(euler);
-		public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
-		public void LookAt(Vector3 target) => LookAt(target, Vector3.up);
 		public void LookAt(Vector3 target, Vector3 worldUp) => rotation = Quaternion.LookRotation(target - position, worldUp);
 
 		public void SetParent(Transform p) => SetParent(p, true);
@@ -272,8 +254,6 @@ namespace UnityEngine
 			if (!gameObject.isPrefab && wasActive != gameObject.activeInHierarchy) Engine.ActiveChanged(gameObject, !wasActive);
 		}
 		public void SetAsFirstSibling() => SetSiblingIndex(0);
-		public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-		public int GetSiblingIndex() => parentTransform?.children.IndexOf(this) ?? 0;
 		public void SetSiblingIndex(int index)
 		{
 			if (parentTransform == null) return;
@@ -282,12 +262,11 @@ namespace UnityEngine
 			list.Insert(Math.Min(index, list.Count), this);
 		}
 		public Transform Find(string n) => children.FirstOrDefault(c => c.name == n);
-		public bool IsChildOf(Transform p) => this == p || (parentTransform != null && parentTransform.IsChildOf(p));
 	}
 
 	public class RectTransform : Transform
 	{
-		public Vector2 anchorMin = new Vector2(0.5f, 0.5f), anchorMax = new Vector2(0.5f, 0.5f), pivot = new Vector2(0.5f, 0.5f);
+		public Vector2 pivot = new Vector2(0.5f, 0.5f);
 		public Vector2 sizeDelta = new Vector2(100, 100);
 		public Vector2 anchoredPosition { get => localPosition; set => localPosition = new Vector3(value.x, value.y, localPosition.z); }
 		public Rect rect => new Rect(-pivot.x * sizeDelta.x, -pivot.y * sizeDelta.y, sizeDelta.x, sizeDelta.y);

@@ -15,8 +15,6 @@ namespace UnityEngine.Events
 		[NonSerialized] private List<Delegate> calls;
 		private List<Delegate> Calls => calls ??= new List<Delegate>();
 		protected void Add(Delegate d) { if (d != null) Calls.Add(d); }
-		protected void Remove(Delegate d) => Calls.Remove(d);
-		public void RemoveAllListeners() => Calls.Clear();
 		/// <summary>A copy, so listeners may add or remove listeners while the event runs.</summary>
 		protected Delegate[] Snapshot() => Calls.ToArray();
 	}
@@ -25,7 +23,6 @@ namespace UnityEngine.Events
 	public class UnityEvent : UnityEventBase
 	{
 		public void AddListener(UnityAction call) => Add(call);
-		public void RemoveListener(UnityAction call) => Remove(call);
 		public void Invoke() { foreach (UnityAction c in Snapshot()) c(); }
 	}
 
@@ -33,7 +30,6 @@ namespace UnityEngine.Events
 	public class UnityEvent<T0> : UnityEventBase
 	{
 		public void AddListener(UnityAction<T0> call) => Add(call);
-		public void RemoveListener(UnityAction<T0> call) => Remove(call);
 		public void Invoke(T0 arg0) { foreach (UnityAction<T0> c in Snapshot()) c(arg0); }
 	}
 
@@ -41,7 +37,6 @@ namespace UnityEngine.Events
 	public class UnityEvent<T0, T1> : UnityEventBase
 	{
 		public void AddListener(UnityAction<T0, T1> call) => Add(call);
-		public void RemoveListener(UnityAction<T0, T1> call) => Remove(call);
 		public void Invoke(T0 arg0, T1 arg1) { foreach (UnityAction<T0, T1> c in Snapshot()) c(arg0, arg1); }
 	}
 }

@@ -42,7 +42,6 @@ namespace UnityEngine
 			public bool enabled = true;
 			public MinMaxCurve rateOverTime = 10;
 			internal Burst[] bursts = new Burst[0];
-			public int burstCount => bursts.Length;
 			public void SetBursts(Burst[] bursts) => this.bursts = (Burst[])bursts.Clone();
 		}
 
@@ -60,7 +59,6 @@ namespace UnityEngine
 		public MainModule main => m_Main;
 		public EmissionModule emission => m_Emission;
 		public ShapeModule shape => m_Shape;
-		public CollisionModule collision => m_Collision;
 		public bool isPlaying => playing;
 		public int particleCount => particles.Count;
 
@@ -97,12 +95,6 @@ namespace UnityEngine
 			var n = Math.Min(particles.Length, this.particles.Count);
 			this.particles.CopyTo(0, particles, 0, n);
 			return n;
-		}
-
-		public void SetParticles(Particle[] particles, int size = -1)
-		{
-			this.particles.Clear();
-			this.particles.AddRange(size < 0 || size >= particles.Length ? particles : particles[..size]);
 		}
 
 		internal static void Reset() { }

@@ -75,7 +75,6 @@ namespace UnityEngine
 		public Rigidbody2D otherRigidbody { get; internal set; }
 		public Vector2 relativeVelocity { get; internal set; }
 		public GameObject gameObject => rigidbody != null ? rigidbody.gameObject : collider.gameObject;
-		public Transform transform => gameObject.transform;
 	}
 
 	public static class Physics2D

@@ -4,10 +4,10 @@ using System.Linq;
 
 namespace UnityEngine.Purchasing
 {
-    public enum ProductType { Consumable, NonConsumable, Subscription }
-    public enum PurchaseProcessingResult { Complete, Pending }
-    public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
-    public enum PurchaseFailureReason { PurchasingUnavailable, ProductUnavailable, UserCancelled, PaymentDeclined, Unknown }
+    public enum ProductType { Consumable, NonConsumable }
+    public enum PurchaseProcessingResult { Complete }
+    public enum InitializationFailureReason { NoProductsAvailable }
+    public enum PurchaseFailureReason { ProductUnavailable, PaymentDeclined }
 
     public interface IPurchasingModule { }
     public interface IExtensionProvider { }
@@ -37,7 +37,7 @@ namespace UnityEngine.Purchasing
 
     public class ProductMetadata
     {
-        public string localizedPriceString = "$0.99", localizedTitle, localizedDescription = "";
+        public string localizedPriceString = "$0.99", localizedTitle;
     }
 
     public class Product
@@ -46,7 +46,6 @@ namespace UnityEngine.Purchasing
         public ProductDefinition definition { get; }
         public ProductMetadata metadata { get; }
         public bool availableToPurchase { get; }
-        public bool hasReceipt => receipt != null;
         public string receipt { get; internal set; }
     }
 
@@ -74,9 +73,7 @@ namespace UnityEngine.Purchasing
     public interface IStoreController
     {
         ProductCollection products { get; }
-        void InitiatePurchase(Product product);
         void InitiatePurchase(string productId);
-        void ConfirmPendingPurchase(Product product);
     }
 
     public static class UnityPurchasing
@@ -120,7 +117,6 @@ namespace UnityEngine.Purchasing
                 product.receipt = "{\"Store\":\"fake\"}";
                 listener.ProcessPurchase(new PurchaseEventArgs(product));
             }
-            public void ConfirmPendingPurchase(Product product) { }
         }
     }
 }

@@ -9,23 +9,15 @@ namespace UnityEngine.UI
 	{
 		[SerializeField] private Color m_Color = Color.white;
 		[SerializeField] private Material m_Material;
-		[SerializeField] private bool m_RaycastTarget = true;
 		public virtual Color color { get => m_Color; set => m_Color = value; }
 		public virtual Material material { get => m_Material; set => m_Material = value; }
-		public virtual bool raycastTarget { get => m_RaycastTarget; set => m_RaycastTarget = value; }
 	}
 
-	public class MaskableGraphic : Graphic { }
-
-	public class Image : MaskableGraphic
+	public class Image : Graphic
 	{
-		[SerializeField] private Sprite m_Sprite;
-		[SerializeField] private float m_FillAmount = 1;
-		public Sprite sprite { get => m_Sprite; set => m_Sprite = value; }
-		public float fillAmount { get => m_FillAmount; set => m_FillAmount = Mathf.Clamp01(value); }
 	}
 
-	public class Text : MaskableGraphic
+	public class Text : Graphic
 	{
 		[SerializeField] private string m_Text = "";
 		public virtual string text { get => m_Text; set => m_Text = value ?? ""; }
@@ -38,7 +30,7 @@ namespace UnityEngine.UI
 		public virtual bool IsInteractable() => m_Interactable;
 	}
 
-	public class Button : Selectable, IPointerClickHandler
+	public class Button : Selectable
 	{
 		[System.Serializable] public class ButtonClickedEvent : UnityEvent { }
 		[SerializeField] private ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
@@ -54,21 +46,16 @@ namespace UnityEngine.UI
 	public class Slider : Selectable
 	{
 		[System.Serializable] public class SliderEvent : UnityEvent<float> { }
-		[SerializeField] private float m_MinValue, m_MaxValue = 1, m_Value;
-		[SerializeField] private bool m_WholeNumbers;
+		[SerializeField] private float m_MaxValue = 1, m_Value;
 		[SerializeField] private SliderEvent m_OnValueChanged = new SliderEvent();
 		public SliderEvent onValueChanged { get => m_OnValueChanged; set => m_OnValueChanged = value; }
-		public float minValue { get => m_MinValue; set { m_MinValue = value; Set(m_Value); } }
 		public float maxValue { get => m_MaxValue; set { m_MaxValue = value; Set(m_Value); } }
-		public bool wholeNumbers { get => m_WholeNumbers; set { m_WholeNumbers = value; Set(m_Value); } }
-		/// <summary>Clamped to minValue..maxValue; a change invokes onValueChanged.</summary>
-		public virtual float value { get => m_WholeNumbers ? Mathf.Round(m_Value) : m_Value; set => Set(value); }
-		public virtual void SetValueWithoutNotify(float input) => Set(input, false);
+		/// <summary>Clamped to 0..maxValue; a change invokes onValueChanged.</summary>
+		public virtual float value { get => m_Value; set => Set(value); }
 
 		protected virtual void Set(float input, bool sendCallback = true)
 		{
-			var v = Mathf.Clamp(input, m_MinValue, m_MaxValue);
-			if (m_WholeNumbers) v = Mathf.Round(v);
+			var v = Mathf.Clamp(input, 0, m_MaxValue);
 			if (v == m_Value) return;
 			m_Value = v;
 			if (sendCallback) m_OnValueChanged.Invoke(v);
@@ -85,7 +72,7 @@ namespace UnityEngine.UI
 	{
 		[SerializeField] private RectTransform m_Content;
 		public RectTransform content { get => m_Content; set => m_Content = value; }
-		public bool horizontal = true, vertical = true, inertia = true;
+		public bool inertia = true;
 		public float decelerationRate = 0.135f;
 		public Vector2 velocity { get; set; }
 
@@ -96,22 +83,10 @@ namespace UnityEngine.UI
 			return view == null ? c : c - view.rect.size;
 		}
 
-		public float horizontalNormalizedPosition
-		{
-			get { var h = Hidden().x; return h == 0 ? 0 : -m_Content.anchoredPosition.x / h; }
-			set { var p = m_Content.anchoredPosition; p.x = -value * Hidden().x; m_Content.anchoredPosition = p; }
-		}
-
 		public float verticalNormalizedPosition
 		{
 			get { var h = Hidden().y; return h == 0 ? 0 : 1 - m_Content.anchoredPosition.y / h; }
 			set { var p = m_Content.anchoredPosition; p.y = (1 - value) * Hidden().y; m_Content.anchoredPosition = p; }
-		}
-
-		public Vector2 normalizedPosition
-		{
-			get => new Vector2(horizontalNormalizedPosition, verticalNormalizedPosition);
-			set { horizontalNormalizedPosition = value.x; verticalNormalizedPosition = value.y; }
 		}
 
 		protected virtual void LateUpdate()

@@ -6,7 +6,7 @@ namespace CnControls
 {
     public class CnInputManager
     {
-        class Button { public bool pressed; public int downFrame = -1, upFrame = -1; }
+        class Button { public bool pressed; public int downFrame = -1; }
         static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         static readonly Dictionary<string, Button> buttons = new Dictionary<string, Button>();
 
@@ -17,13 +17,13 @@ namespace CnControls
         /// <summary>Host/test input: the axis value from now on (clamped to -1..1).</summary>
         public static void SetAxis(string axisName, float value) => axes[axisName] = System.Math.Clamp(value, -1f, 1f);
 
-        /// <summary>Host/test input, set between frames: a change from up to down (or down to up) shows in GetButtonDown (GetButtonUp) during the next frame only.</summary>
+        /// <summary>Host/test input, set between frames: a change from up to down (or down to up) shows in GetButtonDown during the next frame only.</summary>
         public static void SetButton(string buttonName, bool pressed)
         {
             if (!buttons.TryGetValue(buttonName, out var b)) buttons[buttonName] = b = new Button();
             if (b.pressed == pressed) return;
             b.pressed = pressed;
-            if (pressed) b.downFrame = Time.frameCount + 1; else b.upFrame = Time.frameCount + 1;
+            if (pressed) b.downFrame = Time.frameCount + 1;
         }
 
         /// <summary>Clears all input (Engine.Reset calls it).</summary>

@@ -74,9 +74,6 @@ namespace GooglePlayGames.BasicApi.SavedGame
     {
         public bool IsOpen { get; internal set; }
         public string Filename { get; internal set; }
-        public string Description { get; internal set; }
-        public TimeSpan TotalTimePlayed { get; internal set; }
-        public DateTime LastModifiedTimestamp { get; internal set; }
         public byte[] Data { get; internal set; }
         public byte[] PngCoverImage { get; internal set; }
         internal long commit;
@@ -84,16 +81,14 @@ namespace GooglePlayGames.BasicApi.SavedGame
 
     public struct SavedGameMetadataUpdate
     {
-        public string UpdatedDescription { get; private set; }
         public byte[] UpdatedPngCoverImage { get; private set; }
-        public TimeSpan? UpdatedPlayedTime { get; private set; }
 
         public class Builder
         {
             SavedGameMetadataUpdate u;
-            public Builder WithUpdatedDescription(string description) { u.UpdatedDescription = description; return this; }
+            public Builder WithUpdatedDescription(string description) => this;
             public Builder WithUpdatedPngCoverImage(byte[] newPngCoverImage) { u.UpdatedPngCoverImage = newPngCoverImage; return this; }
-            public Builder WithUpdatedPlayedTime(TimeSpan newPlayedTime) { u.UpdatedPlayedTime = newPlayedTime; return this; }
+            public Builder WithUpdatedPlayedTime(TimeSpan newPlayedTime) => this;
             public SavedGameMetadataUpdate Build() => u;
         }
     }
@@ -117,7 +112,7 @@ namespace GooglePlayGames.BasicApi.SavedGame
         {
             var s = Check(!string.IsNullOrEmpty(filename));
             if (s != Status.Success) { callback(s, null); return; }
-            if (!Games.TryGetValue(filename, out var game)) game = new MemorySavedGame { Filename = filename, Description = "" };
+            if (!Games.TryGetValue(filename, out var game)) game = new MemorySavedGame { Filename = filename };
             game.IsOpen = true;
             callback(s, game);
         }
@@ -129,10 +124,7 @@ namespace GooglePlayGames.BasicApi.SavedGame
             if (s != Status.Success) { callback(s, null); return; }
             game.IsOpen = false;
             game.Data = (byte[])data.Clone();
-            game.Description = update.UpdatedDescription ?? game.Description;
             game.PngCoverImage = update.UpdatedPngCoverImage ?? game.PngCoverImage;
-            game.TotalTimePlayed = update.UpdatedPlayedTime ?? game.TotalTimePlayed;
-            game.LastModifiedTimestamp = DateTime.Now;
             game.commit = ++commits;
             Games[game.Filename] = game;
             callback(s, game);
@@ -148,7 +140,7 @@ namespace GooglePlayGames.BasicApi.SavedGame
         public void ShowSelectSavedGameUI(string uiTitle, uint maxDisplayedSavedGames, bool showCreateSaveUI, bool showDeleteSaveUI, Action<SelectUIStatus, ISavedGameMetadata> callback)
         {
             if (Check(true) != Status.Success) callback(SelectUIStatus.AuthenticationError, null);
-            else if (showCreateSaveUI) callback(SelectUIStatus.SavedGameSelected, new MemorySavedGame { Filename = "", Description = "" });
+            else if (showCreateSaveUI) callback(SelectUIStatus.SavedGameSelected, new MemorySavedGame { Filename = "" });
             else
             {
                 var latest = Games.Values.OrderByDescending(g => g.commit).FirstOrDefault();

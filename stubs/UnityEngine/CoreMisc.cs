@@ -204,14 +204,12 @@ namespace UnityEngine
 		public WrapMode wrapMode;
 	}
 
-	/// <summary>Legacy animation: keeps its clips' states and which one plays.</summary>
+	/// <summary>Legacy animation: keeps its clips' states.</summary>
 	public class Animation : Behaviour
 	{
 		readonly Dictionary<string, AnimationState> states = new Dictionary<string, AnimationState>();
-		public string playing { get; private set; }
-		public int samples { get; private set; }
 		public AnimationState this[string name] => states.TryGetValue(name, out var s) ? s : states[name] = new AnimationState();
-		public bool Play(string name) { playing = name; return true; }
-		public void Sample() => samples++;
+		public bool Play(string name) => true;
+		public void Sample() { }
 	}
 }

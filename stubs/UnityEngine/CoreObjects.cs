@@ -176,11 +176,11 @@ namespace UnityEngine
 	public class MonoBehaviour : Behaviour
 	{
 		public static void print(object message) => Debug.Log(message);
-		public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine, null);
+		public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
 		public Coroutine StartCoroutine(string methodName, object value = null)
 		{
 			var m = Engine.Find(GetType(), methodName);
-			return Engine.StartCoroutine(this, (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value }), methodName);
+			return Engine.StartCoroutine(this, (IEnumerator)m.Invoke(this, m.GetParameters().Length == 0 ? null : new[] { value }));
 		}
 		public void StopCoroutine(Coroutine routine) => Engine.coroutines.Remove(routine);
 		public void StopAllCoroutines() => Engine.coroutines.RemoveAll(c => c.owner == this);

@@ -14,7 +14,7 @@ namespace UnityEngine
 		public Vector2 velocity;
 		public float mass = 1, drag, gravityScale = 1;
 		public bool simulated = true;
-		[NonSerialized] internal Vector2 force, impact;
+		[NonSerialized] internal Vector2 force;
 
 		public bool isKinematic { get => bodyType == RigidbodyType2D.Kinematic; set => bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
 		public Vector2 position { get => transform.position; set => transform.position = new Vector3(value.x, value.y, transform.position.z); }
@@ -70,10 +70,7 @@ namespace UnityEngine
 	public class Collision2D
 	{
 		public Collider2D collider { get; internal set; }
-		public Collider2D otherCollider { get; internal set; }
 		public Rigidbody2D rigidbody { get; internal set; }
-		public Rigidbody2D otherRigidbody { get; internal set; }
-		public Vector2 relativeVelocity { get; internal set; }
 		public GameObject gameObject => rigidbody != null ? rigidbody.gameObject : collider.gameObject;
 	}
 
@@ -174,7 +171,6 @@ namespace UnityEngine
 			foreach (var rb in Engine.Live<Rigidbody2D>())
 			{
 				if (rb == null) continue;
-				rb.impact = Vector2.zero;
 				if (!rb.simulated || !rb.gameObject.activeInHierarchy || rb.bodyType == RigidbodyType2D.Static) continue;
 				var dynamic = rb.bodyType == RigidbodyType2D.Dynamic;
 				if (dynamic)
@@ -184,7 +180,6 @@ namespace UnityEngine
 				}
 				rb.force = Vector2.zero;
 				rb.transform.position += (Vector3)(rb.velocity * dt);
-				rb.impact = rb.velocity;
 				if (dynamic) PushOut(rb, cols);
 			}
 			UpdateContacts(cols);
@@ -260,16 +255,15 @@ namespace UnityEngine
 			}
 			else
 			{
-				Message(p.a, "OnCollision" + phase + "2D", Collision(p.b, p.a));
-				Message(p.b, "OnCollision" + phase + "2D", Collision(p.a, p.b));
+				Message(p.a, "OnCollision" + phase + "2D", Collision(p.b));
+				Message(p.b, "OnCollision" + phase + "2D", Collision(p.a));
 			}
 		}
 
-		static Collision2D Collision(Collider2D other, Collider2D self)
+		static Collision2D Collision(Collider2D other)
 		{
-			Rigidbody2D rb = other.attachedRigidbody, own = self.attachedRigidbody;
-			var v = (rb != null ? rb.impact : Vector2.zero) - (own != null ? own.impact : Vector2.zero);
-			return new Collision2D { collider = other, otherCollider = self, rigidbody = rb, otherRigidbody = own, relativeVelocity = v };
+			Rigidbody2D rb = other.attachedRigidbody;
+			return new Collision2D { collider = other, rigidbody = rb };
 		}
 
 		static void Message(Collider2D c, string name, object arg)

@@ -30,23 +30,21 @@ namespace UnityEngine.Purchasing
 
     public class ProductDefinition
     {
-        public ProductDefinition(string id, ProductType type) { this.id = id; this.type = type; }
+        public ProductDefinition(string id, ProductType type) { this.id = id; }
         public string id { get; }
-        public ProductType type { get; }
     }
 
     public class ProductMetadata
     {
-        public string localizedPriceString = "$0.99", localizedTitle;
+        public string localizedPriceString = "$0.99";
     }
 
     public class Product
     {
-        internal Product(ProductDefinition d, bool available) { definition = d; availableToPurchase = available; metadata = new ProductMetadata { localizedTitle = d.id }; }
+        internal Product(ProductDefinition d, bool available) { definition = d; availableToPurchase = available; metadata = new ProductMetadata(); }
         public ProductDefinition definition { get; }
         public ProductMetadata metadata { get; }
         public bool availableToPurchase { get; }
-        public string receipt { get; internal set; }
     }
 
     public class ProductCollection
@@ -114,7 +112,6 @@ namespace UnityEngine.Purchasing
                 if (product == null || !product.availableToPurchase) { listener.OnPurchaseFailed(product, PurchaseFailureReason.ProductUnavailable); return; }
                 if (!payNextPurchase) { listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined); return; }
                 payNextPurchase = false;
-                product.receipt = "{\"Store\":\"fake\"}";
                 listener.ProcessPurchase(new PurchaseEventArgs(product));
             }
         }

@@ -97,8 +97,6 @@ namespace UnityEngine
 			return n;
 		}
 
-		internal static void Reset() { }
-
 		internal static void StepAll(float dt)
 		{
 			foreach (var s in Engine.Live<ParticleSystem>())

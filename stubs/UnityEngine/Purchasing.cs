@@ -4,10 +4,10 @@ using System.Linq;
 
 namespace UnityEngine.Purchasing
 {
-    public enum ProductType { Consumable, NonConsumable, Subscription }
-    public enum PurchaseProcessingResult { Complete, Pending }
-    public enum InitializationFailureReason { PurchasingUnavailable, NoProductsAvailable, AppNotKnown }
-    public enum PurchaseFailureReason { PurchasingUnavailable, ProductUnavailable, UserCancelled, PaymentDeclined, Unknown }
+    public enum ProductType { Consumable, NonConsumable }
+    public enum PurchaseProcessingResult { Complete }
+    public enum InitializationFailureReason { NoProductsAvailable }
+    public enum PurchaseFailureReason { ProductUnavailable, PaymentDeclined }
 
     public interface IPurchasingModule { }
     public interface IExtensionProvider { }
@@ -30,24 +30,21 @@ namespace UnityEngine.Purchasing
 
     public class ProductDefinition
     {
-        public ProductDefinition(string id, ProductType type) { this.id = id; this.type = type; }
+        public ProductDefinition(string id, ProductType type) { this.id = id; }
         public string id { get; }
-        public ProductType type { get; }
     }
 
     public class ProductMetadata
     {
-        public string localizedPriceString = "$0.99", localizedTitle, localizedDescription = "";
+        public string localizedPriceString = "$0.99";
     }
 
     public class Product
     {
-        internal Product(ProductDefinition d, bool available) { definition = d; availableToPurchase = available; metadata = new ProductMetadata { localizedTitle = d.id }; }
+        internal Product(ProductDefinition d, bool available) { definition = d; availableToPurchase = available; metadata = new ProductMetadata(); }
         public ProductDefinition definition { get; }
         public ProductMetadata metadata { get; }
         public bool availableToPurchase { get; }
-        public bool hasReceipt => receipt != null;
-        public string receipt { get; internal set; }
     }
 
     public class ProductCollection
@@ -74,9 +71,7 @@ namespace UnityEngine.Purchasing
     public interface IStoreController
     {
         ProductCollection products { get; }
-        void InitiatePurchase(Product product);
         void InitiatePurchase(string productId);
-        void ConfirmPendingPurchase(Product product);
     }
 
     public static class UnityPurchasing
@@ -117,10 +112,8 @@ namespace UnityEngine.Purchasing
                 if (product == null || !product.availableToPurchase) { listener.OnPurchaseFailed(product, PurchaseFailureReason.ProductUnavailable); return; }
                 if (!payNextPurchase) { listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined); return; }
                 payNextPurchase = false;
-                product.receipt = "{\"Store\":\"fake\"}";
                 listener.ProcessPurchase(new PurchaseEventArgs(product));
             }
-            public void ConfirmPendingPurchase(Product product) { }
         }
     }
 }

@@ -1,4 +1,4 @@
-// Plain stand-in for the Spine skeleton renderer: keeps the animations and flips that are set; draws nothing and raises no events of its own.
+// Plain stand-in for the Spine skeleton renderer: its animation state and the event the game listens to; draws nothing and raises no events of its own.
 
 namespace Spine
 {

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Events: UnityEvent with runtime listeners (AddListener/RemoveListener/Invoke), UnityAction.
+// Stand-in for UnityEngine.Events: UnityEvent with runtime listeners (AddListener/Invoke), UnityAction.
 using System;
 using System.Collections.Generic;
 

@@ -28,8 +28,6 @@ public static class Program
 			var index = item.transform.Find("Index").GetComponent<Text>();
 			Console.WriteLine("Level " + item.levelViewData.id + ": " + (item.isEnable ? "open, shows " + index.text : "locked"));
 		}
-		Toast.Show("Welcome back");
-		Engine.Frame();
 		var toast = Object.FindObjectOfType<Toast>();
 		Console.WriteLine("Toast: " + (toast != null ? toast.toastText.text : "none"));
 	}

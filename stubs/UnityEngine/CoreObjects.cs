@@ -28,7 +28,7 @@ namespace UnityEngine
 		public override int GetHashCode() => GetInstanceID();
 		public override string ToString() => name + " (" + GetType().Name + ")";
 
-		public static void Destroy(Object obj) => Engine.Destroy(obj, 0);
+		public static void Destroy(Object obj) => Engine.Destroy(obj);
 		public static void DestroyImmediate(Object obj) => Engine.DestroyNow(obj);
 		public static void DontDestroyOnLoad(Object obj)
 		{

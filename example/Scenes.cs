@@ -98,8 +98,12 @@ public static class Scenes
 		var system = Inactive("DialogSystem");
 		system.AddComponent<DialogSystem>();
 		var levelsDialog = Dialog<LevelsDialog>("LevelsDialog", system.transform);
-		Engine.Set(levelsDialog, "scrollRect", levelsDialog.gameObject.AddComponent<ScrollRect>());
-		var toast = Dialog<Toast>("Toast", system.transform);
+		var scrollRect = levelsDialog.gameObject.AddComponent<ScrollRect>();
+		scrollRect.content = (RectTransform)new GameObject("Content", typeof(RectTransform)).transform;
+		scrollRect.content.SetParent(scrollRect.transform, false);
+		Engine.Set(levelsDialog, "scrollRect", scrollRect);
+		// The Toast finds itself; it is not listed in the dialogs that scene changes close.
+		var toast = Inactive("Toast", system.transform, typeof(RectTransform), typeof(Toast)).GetComponent<Toast>();
 		toast.toastText = Ui<Text>("Text", toast.transform);
 		system.SetActive(true);
 		// The first lookup keeps the dialogs across scene loads, as the start scene's UI does when it

@@ -106,5 +106,16 @@ public class MessageTests
 		Assert.True(toast.gameObject.activeSelf);
 		Engine.Advance(0.4f);
 		Assert.False(toast.gameObject.activeSelf);
+
+		// A scene change between two toasts: the first one's timer does not hide the second.
+		Toast.Show("old", 4);
+		Engine.Advance(0.5f);
+		Engine.AddScene("Next", () => { });
+		World.Load("Next");
+		Toast.Show("new", 5);
+		Engine.Advance(4.9f);
+		Assert.True(toast.gameObject.activeSelf);
+		Engine.Advance(0.4f);
+		Assert.False(toast.gameObject.activeSelf);
 	}
 }

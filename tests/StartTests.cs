@@ -49,9 +49,17 @@ public class StartTests
 		// Showing the level list refreshes what Home shows.
 		manager.data.main.coins = 7;
 		manager.data.main.levels.RemoveAt(1);
-		DialogSystem.Instance.GetDialog<LevelsDialog>().Show();
+		var levelsDialog = DialogSystem.Instance.GetDialog<LevelsDialog>();
+		var scroll = levelsDialog.GetComponent<ScrollRect>();
+		scroll.content.anchoredPosition = new Vector2(0, 50);
+		levelsDialog.Show();
 		Assert.Equal("7", Coins());
 		Assert.Equal(new[] { "1", "locked" }, Levels());
+		// The list opens at its top once the show animation ends.
+		Engine.Advance(0.3f);
+		Assert.Equal(Vector3.one, levelsDialog.transform.localScale);
+		Assert.Equal(0, scroll.content.anchoredPosition.y);
+		Assert.True(scroll.enabled);
 	}
 
 	[Fact]

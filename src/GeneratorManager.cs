@@ -15,16 +15,21 @@ public class GeneratorManager : MonoBehaviour
 	[SerializeField] private Chunk[] chunks;
 	[SerializeField] private List<EnemyInfo> enemyInfos;
 	/// <summary>
-	/// Used when no complexity comes by mail; PostLevel passes on only the level number.
+	/// Used until a complexity comes by mail.
 	/// </summary>
 	[SerializeField] private int complexity = 1;
+	/// <summary>
+	/// The last complexity that came by mail, kept for the run's later levels, which PostLevel
+	/// starts with the level number only.
+	/// </summary>
+	private static int? runComplexity;
 
 	private int coins;
 	private int deaths;
 	private int enemies;
 	private DateTime startTime;
 	private int levelNumber;
-	private Vector2? lastEnemy;
+	private readonly List<Vector2> placedEnemies = new List<Vector2>();
 
 	/// <summary>
 	/// The level is laid out before any Start, as the Respawner looks for the entrance's Respawn
@@ -34,7 +39,8 @@ public class GeneratorManager : MonoBehaviour
 	{
 		Messenger.RegisterAll(this);
 		levelNumber = Mail.GetPackage("LevelNumber", 1);
-		complexity = Mail.GetPackage("Complexity", complexity);
+		runComplexity = Mail.GetPackage("Complexity", runComplexity ?? complexity);
+		complexity = runComplexity.Value;
 		var middle = Array.FindAll(chunks, c => c.type != ChunkType.Entrance && c.type != ChunkType.Exit);
 		var x = 0f;
 		Lay(Array.Find(chunks, c => c.type == ChunkType.Entrance), ref x);
@@ -52,7 +58,7 @@ public class GeneratorManager : MonoBehaviour
 
 	/// <summary>
 	/// Each enemy is tried on every cell of its pattern layer, by its probability, and kept at
-	/// least its distance away from the last enemy spawned.
+	/// least its distance away from every enemy already spawned in the level.
 	/// </summary>
 	private void SpawnEnemies(TilemapGroup group)
 	{
@@ -64,10 +70,10 @@ public class GeneratorManager : MonoBehaviour
 				{
 					Vector2 position = tilemap.transform.TransformPoint(TilemapUtils.GetTileCenterPosition(tilemap, x, y));
 					if (info.CanBeSpawned(x, y, group) && Random.value < info.probability
-						&& (lastEnemy == null || Vector2.Distance(position, lastEnemy.Value) >= info.distance))
+						&& placedEnemies.TrueForAll(p => Vector2.Distance(position, p) >= info.distance))
 					{
 						info.Spawn(position);
-						lastEnemy = position;
+						placedEnemies.Add(position);
 					}
 				}
 		}

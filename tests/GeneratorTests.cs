@@ -21,7 +21,7 @@ public class GeneratorTests
 	/// <summary>
 	/// The Generator scene: an entrance (2 wide, Respawn point), a middle chunk (4 wide) whose Ground
 	/// layer is a floor of 4 cells with a block on the second, an exit (2 wide) with its trigger;
-	/// an enemy that stands on ground, 1.5 apart; Respawner, camera and scene effects.
+	/// two kinds of enemy that stand on ground, each 1.5 from any other; Respawner, camera and scene effects.
 	/// </summary>
 	static void AddGenerator(float probability)
 	{
@@ -43,14 +43,19 @@ public class GeneratorTests
 		Engine.AddScene("Generator", () =>
 		{
 			var manager = Scenes.Inactive("Generator", null, typeof(GeneratorManager));
-			var info = manager.AddComponent<PrefabEnemyInfo>();
-			info.probability = probability;
-			info.distance = 1.5f;
-			info.patternLayerName = "Ground";
-			info.pattern = new Pattern { cells = new[] { false, true } };
-			Engine.Set(info, "prefab", enemy);
+			var infos = new List<EnemyInfo>();
+			for (var kind = 0; kind < 2; kind++)
+			{
+				var info = manager.AddComponent<PrefabEnemyInfo>();
+				info.probability = probability;
+				info.distance = 1.5f;
+				info.patternLayerName = "Ground";
+				info.pattern = new Pattern { cells = new[] { false, true } };
+				Engine.Set(info, "prefab", enemy);
+				infos.Add(info);
+			}
 			Engine.Set(manager.GetComponent<GeneratorManager>(), "chunks", new[] { entrance, middle, exit });
-			Engine.Set(manager.GetComponent<GeneratorManager>(), "enemyInfos", new List<EnemyInfo> { info });
+			Engine.Set(manager.GetComponent<GeneratorManager>(), "enemyInfos", infos);
 			manager.SetActive(true);
 			new GameObject("Respawner").AddComponent<Respawner>();
 			Scenes.LevelBasics();
@@ -66,17 +71,18 @@ public class GeneratorTests
 	{
 		World.Start();
 		AddGenerator(1);
-		Scenes.Dialog<GeneratorDialog>("GeneratorDialog", DialogSystem.Instance.transform).Begin(2);
+		Scenes.Dialog<GeneratorDialog>("GeneratorDialog", DialogSystem.Instance.transform).Begin(3);
 		Engine.Advance(1);
 
 		Assert.Equal("Generator", SceneManager.GetActiveScene().name);
 		Assert.Equal("Level 1", ToastText());
-		// Complexity 2 + level 1: three middle chunks, laid from x = 0 on.
-		Assert.Equal(new[] { 0f, 2, 6, 10, 14 }, Object.FindObjectsOfType<Chunk>().Select(c => c.transform.position.x).OrderBy(x => x));
-		Assert.Equal(new[] { ChunkType.Entrance, ChunkType.Normal, ChunkType.Normal, ChunkType.Normal, ChunkType.Exit }, Chunks());
-		// On ground at cells 0 and 2 of each middle chunk: not on the block (1), nor at 1 from the last (3).
+		// Complexity 3 + level 1: four middle chunks, laid from x = 0 on.
+		Assert.Equal(new[] { 0f, 2, 6, 10, 14, 18 }, Object.FindObjectsOfType<Chunk>().Select(c => c.transform.position.x).OrderBy(x => x));
+		Assert.Equal(4, Chunks().Count(c => c == ChunkType.Normal));
+		// On ground at cells 0 and 2 of each middle chunk: not on the block (1), nor at 1 from another (3);
+		// the second kind finds no cell 1.5 from every enemy of the first.
 		var enemies = GameObject.FindGameObjectsWithTag("Enemy").Select(e => (Vector2)e.transform.position);
-		Assert.Equal(new[] { 2.5f, 4.5f, 6.5f, 8.5f, 10.5f, 12.5f }, enemies.Select(p => p.x).OrderBy(x => x));
+		Assert.Equal(new[] { 2.5f, 4.5f, 6.5f, 8.5f, 10.5f, 12.5f, 14.5f, 16.5f }, enemies.Select(p => p.x).OrderBy(x => x));
 		Assert.All(enemies, p => Assert.Equal(1.5f, p.y));
 
 		Messenger.Invoke(Events.OnCoinCollected);
@@ -99,6 +105,8 @@ public class GeneratorTests
 		Engine.Advance(3);
 		Assert.Equal("Generator", SceneManager.GetActiveScene().name);
 		Assert.Equal("Level 2", ToastText());
+		// The run keeps its complexity: 3 + level 2.
+		Assert.Equal(5, Chunks().Count(c => c == ChunkType.Normal));
 	}
 
 	[Fact]
@@ -106,6 +114,8 @@ public class GeneratorTests
 	{
 		World.Start();
 		AddGenerator(0);
+		// A fresh start, where no run has mailed its complexity yet.
+		typeof(GeneratorManager).GetField("runComplexity", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, null);
 		World.Load("Generator");
 		Engine.Frame();
 

@@ -31,6 +31,8 @@ public class GameManager : ISSingleton<GameManager>
 	public void Awake()
 	{
 		Load();
+		Singleton<SoundManager>.Instance.globalMusicVolume = Data.settings.music;
+		Singleton<SoundManager>.Instance.globalSoundsVolume = Data.settings.sound;
 		MyCloud.InitServices();
 		
 		if (Data.settings.enableCloud)

@@ -26,9 +26,9 @@ public class HelpDialog : Dialog
 
 	public void OnPositiveClicked()
 	{
-		// Sounds stay paused on this path; nothing here resumes them.
 		Time.timeScale = 1f;
 		base.Hide();
+		Singleton<SoundManager>.Instance.ResumeAll(AudioType.Sound);
 		if (MyAds.IsReady(this.placementId))
 		{
 			MyAds.Show(this.placementId, new Action<MyAds.Result>(this.ResultCallback));

@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 public abstract class MineBase : Enemy
 {
-	[SerializeField] private float detonationDelay = 1f;
+	[SerializeField] private float activationDelay = 1f;
 	[SerializeField] private LayerMask damageMask;
 	[SerializeField] private float damageRadius = 2f;
 	[SerializeField] private int damage = 1;
@@ -48,7 +48,7 @@ public abstract class MineBase : Enemy
 
 	private IEnumerator Detonation()
 	{
-		yield return new WaitForSeconds(detonationDelay);
+		yield return new WaitForSeconds(activationDelay);
 		isDetonated = true;
 		OnDetonated();
 	}

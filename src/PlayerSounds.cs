@@ -74,8 +74,7 @@ public class PlayerSounds : MonoBehaviour
 			this.soundSource.PlayOneShot(this.jump);
 			break;
 		case PlayerState.Sliding:
-			// Play uses the source's assigned clip, not the slide field, so the slide sound loops
-			// only if that clip is set on the source.
+			this.soundSource.clip = this.slide;
 			this.soundSource.Play();
 			break;
 		case PlayerState.SecondJumping:

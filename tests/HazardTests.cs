@@ -1,5 +1,8 @@
 // J15-J19: detectors, turrets, mines and boxes, bombs and the static laser, driven by the frame loop.
 using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 using static UnityEngine.Engine;
@@ -55,7 +58,7 @@ public class HazardTests
 	}
 
 	static T Mine<T>(T m, float delay, float radius, int damage) where T : MineBase
-		=> With(m, ("detonationDelay", delay), ("damageMask", Targets), ("damageRadius", radius), ("damage", damage));
+		=> With(m, ("activationDelay", delay), ("damageMask", Targets), ("damageRadius", radius), ("damage", damage));
 
 	static T Prefab<T>() where T : Component => CreatePrefab(typeof(T).Name, typeof(T)).GetComponent<T>();
 
@@ -253,22 +256,39 @@ public class HazardTests
 		Assert.Equal((8, 10, 1), (below.Health, aside.Health, sounds.oneShots));
 		Assert.InRange(((AudioSource)Get(fx, "explosionSource")).transform.position.y, -2f, -1.84f);
 
-		// The upside bomb scatters five particles, freezes them and links 0-1 and 2-3.
-		var up = Off<UpsideBomb>(20);
+		// The upside bomb opens after its base's delay, scatters five particles, freezes them after
+		// its own delay and links 0-1 and 2-3.
+		var up = With(Off<UpsideBomb>(20), ("activationDelay", 0.3f));
 		Sees(With(up.GetComponent<RayDetector>(), ("distance", 5f), ("direction", Vector2.up)));
+		With(up.GetComponent<SpriteSwitcher>(), ("secondSprite", opened));
 		up.detonationDelay = 0.5f;
 		up.bombs = Burst(Child(up), 10, 5);
 		var effect = Prefab<ParticleSystem>();
 		up.bombConnector = With(Off<BombConnector>(0), ("pointEndsPrefab", effect), ("sparklesPrefab", effect), ("laserBodyPrefab", Prefab<LineRenderer>()));
 		up.gameObject.SetActive(true);
 		Box(20, 3);
-		Advance(1.7f);
+		Advance(0.2f);
+		Assert.NotSame(opened, up.GetComponent<SpriteRenderer>().sprite);
+		Advance(0.2f);
+		Assert.Same(opened, up.GetComponent<SpriteRenderer>().sprite);
+		Assert.NotEqual(0, up.bombs.main.simulationSpeed);
+		Advance(0.45f);
 		var lasers = Root.transform.GetComponentsInChildren<LineRenderer>();
 		var frozen = new ParticleSystem.Particle[5];
 		Assert.Equal((5, 2), (up.bombs.GetParticles(frozen), lasers.Length));
 		Assert.True(lasers[1].GetPosition(0) == frozen[3].position && lasers[1].GetPosition(1) == frozen[2].position);
 		Advance(0.5f);
 		Assert.Equal((EnemyState.Passive, 0), (up.currentState, up.bombs.particleCount));
+
+		// As the engine requires, no mine type serializes a field name twice in its hierarchy.
+		foreach (var type in typeof(MineBase).Assembly.GetTypes().Where(t => t.IsSubclassOf(typeof(MineBase))))
+		{
+			var names = new List<string>();
+			for (var t = type; t != typeof(MonoBehaviour); t = t.BaseType)
+				names.AddRange(t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+					.Where(f => f.IsPublic ? !f.IsDefined(typeof(NonSerializedAttribute)) : f.IsDefined(typeof(SerializeField))).Select(f => f.Name));
+			Assert.Equal(names.Distinct(), names);
+		}
 	}
 
 	[Fact]

@@ -115,7 +115,14 @@ public class LevelTests
 		InLevel();
 		var player = Find<Player>();
 		var heard = new List<PlayerState>();
-		player.onStateChanged += (last, next) => heard.Add(next);
+		var source = player.GetComponent<AudioSource>();
+		var slide = player.GetComponent<PlayerSounds>().slide = new AudioClip();
+		var slidePlayed = false;
+		player.onStateChanged += (last, next) =>
+		{
+			heard.Add(next);
+			slidePlayed |= next == PlayerState.Sliding && source.isPlaying && source.clip == slide;
+		};
 		CnInputManager.SetAxis("Horizontal", -1);
 		Engine.Advance(0.1f);
 		Press("Jump");
@@ -132,7 +139,8 @@ public class LevelTests
 		Engine.Advance(0.1f);
 		Assert.Equal(new[] { PlayerState.Running, PlayerState.Jumping, PlayerState.SecondJumping, PlayerState.Sliding, PlayerState.WallJumping }, heard);
 		Assert.True(player.transform.localScale.x > 0 && player.GetComponent<Rigidbody2D>().velocity.x > 0);
-		Assert.Equal(3, player.GetComponent<AudioSource>().oneShots);
+		Assert.Equal(3, source.oneShots);
+		Assert.True(slidePlayed && !source.isPlaying);
 	}
 
 	[Fact]

@@ -107,6 +107,7 @@ public class MenuTests
 		var icon = Menus.Get<GameObject>(ui, "exitIcon");
 		var exit = new GameObject("Exit") { tag = "Finish" }.transform;
 		exit.position = new Vector3(200, 20, 0);
+		var sound = Menus.Playing(AudioType.Sound);
 		Advertisement.ready = false;
 		Engine.Frame();
 		Assert.False(button.activeSelf);
@@ -123,6 +124,7 @@ public class MenuTests
 		help.OnPositiveClicked();
 		Engine.Advance(0.1f);
 		Assert.Equal(1, Time.timeScale);
+		Assert.True(sound.isPlaying);
 		Assert.True(icon.activeSelf);
 		Assert.False(button.activeSelf);
 		var marker = icon.GetComponent<ExitIcon>().marker;

@@ -31,7 +31,7 @@ public class StartTests
 
 		// An older save without the tutorial and controls keys, with cloud on.
 		File.WriteAllText(Path.Combine(Application.persistentDataPath, "data.bin"),
-			"{\"main\":{\"coins\":250,\"current_skin\":1,\"unlocked_levels\":[{\"id\":1},{\"id\":2}],\"unlocked_skins\":[{\"id\":1}],\"unlocked_chests\":[]},\"settings\":{\"enable_cloud\":true}}");
+			"{\"main\":{\"coins\":250,\"current_skin\":1,\"unlocked_levels\":[{\"id\":1},{\"id\":2}],\"unlocked_skins\":[{\"id\":1}],\"unlocked_chests\":[]},\"settings\":{\"enable_cloud\":true,\"music\":0.3,\"sound\":0.4}}");
 		var path = Application.persistentDataPath;
 		Engine.Reset();
 		Application.persistentDataPath = path;
@@ -44,6 +44,8 @@ public class StartTests
 		Assert.True(Social.localUser.authenticated);
 		GoHome();
 		Assert.Equal("250", Coins());
+		// The saved volumes reach the scene's sounds before any dialog opens.
+		Assert.Equal((0.3f, 0.4f), (Menus.Playing(AudioType.Music).volume, Menus.Playing(AudioType.Sound).volume));
 		Assert.Equal(new[] { "1", "2" }, Levels());
 
 		// Showing the level list refreshes what Home shows.

@@ -166,6 +166,7 @@ namespace UnityEngine
 	public class AudioSource : Behaviour
 	{
 		public float volume = 1, pitch = 1;
+		public AudioClip clip;
 		public bool isPlaying { get; private set; }
 		public AudioClip lastOneShot { get; private set; }
 		public int oneShots { get; private set; }

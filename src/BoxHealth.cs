@@ -43,6 +43,11 @@ public class BoxHealth : MonoBehaviour, IHealth
 		{
 			return;
 		}
+		// A dead box, kept when destoyOnDie is false, takes no more hits, so Die runs once.
+		if (currentHealth <= 0)
+		{
+			return;
+		}
 
 		currentHealth -= damage;
 		if (currentHealth <= 0){
@@ -52,8 +57,7 @@ public class BoxHealth : MonoBehaviour, IHealth
 
 	public void Die()
 	{
-		// OnDie runs before the effects and destruction. When destoyOnDie is false, each later
-		// accepted hit calls Die again, because health stays at or below zero.
+		// OnDie runs before the effects and destruction.
 		OnDie();
 		SceneSingleton<CameraFollow>.sceneInstance.Shake(0.75f);
 		SceneSingleton<SceneEffects>.sceneInstance.PlayExplosion(transform.position);

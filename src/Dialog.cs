@@ -63,7 +63,9 @@ public class Dialog : MonoBehaviour
     public virtual void Hide()
     {
         this.OnHide();
-		// isActive stays true until the shrink finishes, and the old sequence is not killed first.
+		// Kills a running show, so its OnShown cannot fire after OnHide. isActive stays true until
+		// the shrink finishes.
+		animation.Kill (false);
 		animation = DOTween.Sequence()
 			.Append(this.transform.DOScale(Vector3.zero, animationTime).SetEase (hideEase))
 			.AppendCallback(delegate {

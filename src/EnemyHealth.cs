@@ -30,8 +30,12 @@ public class EnemyHealth : MonoBehaviour, IHealth
 
 	public void ApplyDamage(int damage, DamageType damageType)
 	{
-		// Unlike the box, there is no velocity gate. When destoyOnDie is false, each later hit
-		// calls Die again.
+		// Unlike the box, there is no velocity gate. A dead enemy, kept when destoyOnDie is false,
+		// takes no more hits, so Die runs once.
+		if (currentHealth <= 0)
+		{
+			return;
+		}
 		currentHealth -= damage;
 		if (currentHealth <= 0)
 		{

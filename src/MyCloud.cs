@@ -48,7 +48,6 @@ public static class MyCloud
 			ConflictResolutionStrategy.UseLongestPlaytime,
 			(open, game) =>
 			{
-				// If the open fails the callback is never called.
 				if (open == SavedGameRequestStatus.Success)
 				{
 					var builder = new SavedGameMetadataUpdate.Builder();
@@ -62,6 +61,10 @@ public static class MyCloud
 					{
 						callback(status == SavedGameRequestStatus.Success);
 					}); 
+				}
+				else
+				{
+					callback(false);
 				}
 			});
 	}

@@ -82,7 +82,10 @@ public class Respawner : MonoBehaviour {
     [Messenger.Handler(Events.OnPlayerSkinSelected)]
     public void OnPlayerSkinSelected() {
         // Swaps in the newly selected skin at the current player's position and rotation, then
-        // retargets the camera.
+        // retargets the camera. With no player, the next respawn brings the new skin.
+        if (currentPlayer == null) {
+            return;
+        }
         var playerPrefab = ISSingleton<GameManager>.Instance.FindSkinViewDataById(GameManager.Data.main.skinId).prefab;
         var newPlayer = Instantiate(playerPrefab);
         newPlayer.transform.position = currentPlayer.transform.position;

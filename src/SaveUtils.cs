@@ -8,7 +8,7 @@ public static class SaveUtils {
     /// </summary>
     public static void Save(string fileName, object savingObject) {
         var path = Path.Combine(Application.persistentDataPath, fileName);
-        using (var stream = File.Open(path, FileMode.OpenOrCreate)) {
+        using (var stream = File.Open(path, FileMode.Create)) {
             var formatter = new BinaryFormatter();
             formatter.Serialize(stream, savingObject);
         }

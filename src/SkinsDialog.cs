@@ -94,9 +94,9 @@ public class SkinsDialog : Dialog
 
     public void OnSnapChanged(int index, GameObject obj)
     {
-        // lastId is the snap index that the Select and Buy handlers use to index
-        // GameManager.Instance.skins.
-        lastId = index;
+        // lastId is the snapped skin's index in GameManager.Instance.skins, which the Select and Buy
+        // handlers use; the snap index skips the hidden skins that the filler left out.
+        lastId = GameManager.Instance.skins.IndexOf(obj.GetComponent<SkinPreview>().skinViewData);
         objectLast = obj;
         UpdateUI(objectLast.GetComponent<SkinPreview>());
     }
@@ -124,7 +124,11 @@ public class SkinsDialog : Dialog
             {
                 return i;
             }
-            ++i;
+            // Hidden skins that are not owned have no tile, as SkinFiller skips them.
+            if (!skin.hidden || GameManager.Data.FindSkinDataById(skin.id) != null)
+            {
+                ++i;
+            }
         }
         // Returns -1 when the skin is not listed. SetElement clamps it to the first element.
         return -1;

@@ -25,6 +25,7 @@ public class SnapScrollRect : MonoBehaviour, IBeginDragHandler, IEndDragHandler
     private bool lerp;
     private int elementsCount;
     private int nearestElement;
+    private Vector2 lerpVelocity;
 
     private void Awake()
     {
@@ -69,11 +70,9 @@ public class SnapScrollRect : MonoBehaviour, IBeginDragHandler, IEndDragHandler
             if (Mathf.Abs(velocity) < FastSwipeThreshold)
             {
                 Vector2 position = positions[nearestElement];
-                // vel is reset on each call, so SmoothDamp starts from rest every frame.
-                Vector2 vel = Vector2.zero;
                 container.anchoredPosition = Vector2.SmoothDamp(
                     container.anchoredPosition, position,
-                    ref vel, DecelerationRate, FastSwipeThreshold,
+                    ref lerpVelocity, DecelerationRate, FastSwipeThreshold,
                     Time.deltaTime);
                 // Within 0.5 units (squared distance 0.25), it jumps exactly to the target and
                 // stops easing.
@@ -131,6 +130,7 @@ public class SnapScrollRect : MonoBehaviour, IBeginDragHandler, IEndDragHandler
     public void OnEndDrag(PointerEventData eventData)
     {
         lerp = true;
+        lerpVelocity = Vector2.zero;
     }
     #endregion
 

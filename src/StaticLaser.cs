@@ -33,6 +33,8 @@ public class StaticLaser : Enemy
 		sparkles = this.GetRequiredComponentInChildren<ParticleSystem>();
 		lineRenderer = GetComponent<LineRenderer>();
 		detector = GetComponent<LineDetector>();
+		// No time before the first enable counts as disabled time.
+		lastTime = Time.time;
 		detector.OnTargetDetected += target => GetComponent<DamageDealer>().ApplyDamage(target.GetComponent<Rigidbody2D>());
 	}
 

@@ -36,11 +36,11 @@ public class Toast : DialogSingleton<Toast>
 
 	public void InternalShow(string text, float duration)
 	{
+		// The old sequence is killed, even before its Show has run, so its pending Hide callback
+		// cannot close the new toast early.
+		currentSequence.Kill(false);
 		if (DialogSingleton<Toast>.isActive)
 		{
-			// The old sequence is killed before hiding, so its pending Hide callback cannot close
-			// the new toast early.
-			currentSequence.Kill(false);
 			DialogSingleton<Toast>.HideImmediatly();
 		}
 		toastText.text = text;

@@ -39,7 +39,8 @@ public class UpsideBomb : MineBase
 
 		var main = bombs.main;
 		// Zero simulation speed stops particles moving so the positions read next stay where the
-		// connections are drawn.
+		// connections are drawn, until the bombs are cleared.
+		var simulationSpeed = main.simulationSpeed;
 		main.simulationSpeed = 0;
 		int count = bombs.GetParticles(particles);
 		// Pairs particles 0-1, 2-3 and so on; an odd last particle is left unpaired.
@@ -51,6 +52,7 @@ public class UpsideBomb : MineBase
 		
 		SetState(EnemyState.Passive);
 		bombs.Clear();
+		main.simulationSpeed = simulationSpeed;
 	}
 
 	protected override void OnDetonated()

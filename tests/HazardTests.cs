@@ -279,6 +279,7 @@ public class HazardTests
 		Assert.True(lasers[1].GetPosition(0) == frozen[3].position && lasers[1].GetPosition(1) == frozen[2].position);
 		Advance(0.5f);
 		Assert.Equal((EnemyState.Passive, 0), (up.currentState, up.bombs.particleCount));
+		Assert.NotEqual(0, up.bombs.main.simulationSpeed);
 
 		// As the engine requires, no mine type serializes a field name twice in its hierarchy.
 		foreach (var type in typeof(MineBase).Assembly.GetTypes().Where(t => t.IsSubclassOf(typeof(MineBase))))

@@ -9,10 +9,12 @@ using Xunit;
 
 public class StoreTests
 {
-	/// <summary>The store and its listener, the chest dialog, the skins dialog with its previews; a third, free skin.</summary>
+	/// <summary>The store and its listener, the chest dialog, the skins dialog with its previews; a third, free skin, and first a hidden one that gets no tile.</summary>
 	static SkinsDialog Skins()
 	{
 		GameManager.Instance.skins.Add(Scenes.Skin(3, "Ghost", "skin_ghost"));
+		GameManager.Instance.skins.Insert(0, Scenes.Skin(4, "Shadow", "skin_shadow"));
+		GameManager.Instance.skins[0].hidden = true;
 		new GameObject("Store").AddComponent<MyIAPManager>();
 		new GameObject("IAPListener").AddComponent<IAPListener>();
 		var chest = Menus.Dialog<ChestDialog>();
@@ -67,6 +69,14 @@ public class StoreTests
 		Engine.Frame();
 		Assert.Equal(3, Menus.Saved().main.skinId);
 		Assert.Equal("Ghost(Clone)", GameObject.FindGameObjectsWithTag("Player").Single().name);
+
+		// With no player, as after a death, the skin waits for the next respawn.
+		Object.Destroy(GameObject.FindGameObjectsWithTag("Player").Single());
+		Engine.Frame();
+		Snap(dialog, 0);
+		dialog.OnSelectClicked();
+		Engine.Frame();
+		Assert.Empty(GameObject.FindGameObjectsWithTag("Player"));
 	}
 
 	[Fact]
@@ -74,7 +84,12 @@ public class StoreTests
 	{
 		World.Start();
 		var dialog = Skins();
-		Snap(dialog, 1);
+		// Released between tiles, the scroll eases to the nearest one.
+		var content = Menus.Get<SnapScrollRect>(dialog, "snapScrollRect").GetComponent<ScrollRect>().content;
+		content.anchoredPosition = new Vector2(60, 0);
+		Menus.Get<SnapScrollRect>(dialog, "snapScrollRect").OnEndDrag(null);
+		Engine.Advance(20);
+		Assert.Equal(new Vector2(100, 0), content.anchoredPosition);
 		Assert.Equal("Ninja", Shown(dialog, "skinNameText"));
 		Assert.True(Showing(dialog, "premiumPanel") && Showing(dialog, "buyButton"));
 		Assert.Equal("$0.99", Shown(dialog, "buyButtonText"));
@@ -162,6 +177,9 @@ public class StoreTests
 		World.Start();
 		var cloud = Cloud();
 		Assert.False(cloud.saveButton.interactable);
+		bool? saved = null;
+		MyCloud.Save("slot", new byte[1], null, "", System.TimeSpan.Zero, ok => saved = ok);
+		Assert.False(saved);
 		Menus.Click(cloud.signToggle);
 		Assert.True(cloud.saveButton.interactable && Menus.Saved().settings.enableCloud);
 		GameManager.Data.main.coins = 300;

@@ -85,9 +85,10 @@ public class StoreTests
 		World.Start();
 		var dialog = Skins();
 		// Released between tiles, the scroll eases to the nearest one.
-		var content = Menus.Get<SnapScrollRect>(dialog, "snapScrollRect").GetComponent<ScrollRect>().content;
+		var snap = Menus.Get<SnapScrollRect>(dialog, "snapScrollRect");
+		var content = snap.GetComponent<ScrollRect>().content;
 		content.anchoredPosition = new Vector2(60, 0);
-		Menus.Get<SnapScrollRect>(dialog, "snapScrollRect").OnEndDrag(null);
+		snap.OnEndDrag(null);
 		Engine.Advance(20);
 		Assert.Equal(new Vector2(100, 0), content.anchoredPosition);
 		Assert.Equal("Ninja", Shown(dialog, "skinNameText"));

@@ -36,7 +36,7 @@ public class AdsDialog : Dialog
 		// Does nothing if the ad is not ready; the button gives no feedback.
 		if (MyAds.IsReady(this.placementId))
 		{
-			MyAds.Show(this.placementId, new Action<MyAds.Result>(this.ResultCallback));
+			MyAds.Show(this.placementId, this.ResultCallback);
 		}
 	}
 
@@ -52,8 +52,8 @@ public class AdsDialog : Dialog
 			// Coins are granted only for Finished; Failed and Skipped pay nothing.
 			GameManager.Data.AddCoins(this.videoPrice);
 			ISSingleton<GameManager>.Instance.Save();
-			Messenger.Invoke(Events.OnAdsShowed, new object[0]);
-			Messenger.Invoke(Events.OnUIUpdated, new object[0]);
+			Messenger.Invoke(Events.OnAdsShowed);
+			Messenger.Invoke(Events.OnUIUpdated);
 			break;
 		}
 	}

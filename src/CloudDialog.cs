@@ -30,7 +30,7 @@ public class CloudDialog : Dialog
 		DateTime saveTime = GameManager.Data.cloudSaveTime;
 		// A default DateTime means no save has been made yet, so placeholder dashes are shown
 		// instead.
-		saveTimeText.text = Singleton<LocalizationService>.Instance.GetTextByKey("text_last_save") + " " + (!(saveTime == default(DateTime)) ? (saveTime.ToString("HH:mm dd/MM/yy")) : "--:-- --/--/--");
+		saveTimeText.text = Singleton<LocalizationService>.Instance.GetTextByKey("text_last_save") + " " + (saveTime != default(DateTime) ? saveTime.ToString("HH:mm dd/MM/yy") : "--:-- --/--/--");
 	}
 
 	public void OnSignClicked()

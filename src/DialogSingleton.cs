@@ -13,8 +13,7 @@ public class DialogSingleton<T> : ISSingleton<T> where T : DialogSingleton<T>
 		get
 		{
 			// Reads the instance, so it needs the singleton to exist and Init to have run.
-			bool rtype = ((DialogSingleton<T>)DialogSingleton<T>.Instance).dialog.isActive;
-			return rtype;
+			return Instance.dialog.isActive;
 		}
 	}
 
@@ -25,16 +24,16 @@ public class DialogSingleton<T> : ISSingleton<T> where T : DialogSingleton<T>
 
     public static void Show()
     {
-        ((DialogSingleton<T>)DialogSingleton<T>.Instance).dialog.Show();
+        Instance.dialog.Show();
     }
 
     public static void Hide()
     {
-        ((DialogSingleton<T>)DialogSingleton<T>.Instance).dialog.Hide();
+        Instance.dialog.Hide();
     }
 
     public static void HideImmediatly()
     {
-        ((DialogSingleton<T>)DialogSingleton<T>.Instance).dialog.HideImmediatly();
+        Instance.dialog.HideImmediatly();
     }
 }

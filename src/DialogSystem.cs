@@ -50,6 +50,6 @@ public class DialogSystem : ISSingleton<DialogSystem>
                 return (T)dialog;
             }
         }
-        return (T)((object)null);
+        return null;
     }
 }

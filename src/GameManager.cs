@@ -23,8 +23,6 @@ public class GameManager : ISSingleton<GameManager>
 		get { return Instance.data; }
 	}
 
-	static Action<bool> sj;
-
 	/// <summary>
 	/// Load must come first because the cloud sign-in check reads the loaded settings.
 	/// </summary>

@@ -31,7 +31,7 @@ public class HelpDialog : Dialog
 		Singleton<SoundManager>.Instance.ResumeAll(AudioType.Sound);
 		if (MyAds.IsReady(this.placementId))
 		{
-			MyAds.Show(this.placementId, new Action<MyAds.Result>(this.ResultCallback));
+			MyAds.Show(this.placementId, this.ResultCallback);
 		}
 	}
 
@@ -45,7 +45,7 @@ public class HelpDialog : Dialog
 			break;
 		case MyAds.Result.Finished:
 			// Help is granted only when the ad finishes.
-			Messenger.Invoke(Events.OnHelpActivated, new object[0]);
+			Messenger.Invoke(Events.OnHelpActivated);
 			break;
 		}
 	}

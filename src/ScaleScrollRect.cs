@@ -22,7 +22,7 @@ public class ScaleScrollRect : MonoBehaviour
     void Start()
     {
         container = GetComponent<ScrollRect>().content;
-        RectTransform scrollSize = ((Component)GetComponent<ScrollRect>()).GetComponent<RectTransform>();
+        RectTransform scrollSize = GetComponent<ScrollRect>().GetComponent<RectTransform>();
         // The falloff distance is the scroll view width times DistanceForScale.
         _defaultDistance = scrollSize.rect.width;
     }
@@ -43,11 +43,11 @@ public class ScaleScrollRect : MonoBehaviour
             float minScale = ScaleCurve.keys[0].value;
             if (normalVector.magnitude < _defaultDistance * DistanceForScale)
             {
-                ((Component)container.GetChild(i)).GetComponent<Transform>().localScale = new Vector3(scaleFactor, scaleFactor, scaleFactor);
+                container.GetChild(i).localScale = new Vector3(scaleFactor, scaleFactor, scaleFactor);
             }
             else
             {
-                ((Component)container.GetChild(i)).GetComponent<Transform>().localScale = new Vector3(minScale, minScale, minScale);
+                container.GetChild(i).localScale = new Vector3(minScale, minScale, minScale);
             }
         }
     }

@@ -58,7 +58,7 @@ public class SettingsDialog : Dialog
 	{
 		GameManager.Data.settings.controlsScale = this.controlsSlider.value;
 		// Listeners such as ControlsScaler react live to this message.
-		Messenger.Invoke(Events.OnSettingsUpdated, new object[0]);
+		Messenger.Invoke(Events.OnSettingsUpdated);
 	}
 
 	public void LanguageChanged(string language)
@@ -77,13 +77,13 @@ public class SettingsDialog : Dialog
 	public void DistiortionToggleChanged(bool state)
 	{
 		GameManager.Data.settings.distortion = state;
-		Messenger.Invoke(Events.OnSettingsUpdated, new object[0]);
+		Messenger.Invoke(Events.OnSettingsUpdated);
 	}
 
 	public void SkinTrailToggleChanged(bool state)
 	{
 		GameManager.Data.settings.skinEffects = state;
-		Messenger.Invoke(Events.OnSettingsUpdated, new object[0]);
+		Messenger.Invoke(Events.OnSettingsUpdated);
 	}
 
 	public void RestorePurchasesClicked()

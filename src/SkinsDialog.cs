@@ -143,7 +143,7 @@ public class SkinsDialog : Dialog
     private void UpdateUI(SkinPreview skinPreview)
     {
         // The chest is offered only while GetAvalibleSkins returns a non-null array.
-        chestGroup.SetActive((GameManager.Instance.GetAvalibleSkins() == null ? false : true));
+        chestGroup.SetActive(GameManager.Instance.GetAvalibleSkins() != null);
 
         skinNameText.text = skinPreview.skinViewData.name;
 

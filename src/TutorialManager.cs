@@ -135,6 +135,6 @@ public class TutorialManager : MonoBehaviour
 	private void OnCoinCollected()
 	{
 		this.coins++;
-		Messenger.Invoke(Events.OnUIUpdated, new object[0]);
+		Messenger.Invoke(Events.OnUIUpdated);
 	}
 }

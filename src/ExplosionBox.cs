@@ -3,7 +3,7 @@ using UnityEngine;
 [RequireComponent(typeof(BoxHealth))]
 public class ExplosionBox : MineBase
 {
-	private BoxHealth enemyHealth;
+	private BoxHealth boxHealth;
 	[SerializeField]
 	private Collider2D hitbox;
 
@@ -17,8 +17,8 @@ public class ExplosionBox : MineBase
 	protected override void Awake()
 	{
 		base.Awake();
-		enemyHealth = GetComponent<BoxHealth>();
-		enemyHealth.OnDie += OnDie;
+		boxHealth = GetComponent<BoxHealth>();
+		boxHealth.OnDie += OnDie;
 	}
 
 	private void OnDie()

@@ -27,11 +27,8 @@ public class LevelManager : MonoBehaviour
 		startTime = DateTime.Now;
 	}
 
-	/// <summary>
-	/// Counts deaths on OnPlayerDied despite the handler's name.
-	/// </summary>
 	[Messenger.Handler(Events.OnPlayerDied)]
-	private void OnPlayerRespawned()
+	private void OnPlayerDied()
 	{
 		deaths++;
 	}

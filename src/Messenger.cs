@@ -91,14 +91,14 @@ public class Messenger
 	{
 		public string EventName { get; set; }
 		public bool PlayThenDisabled { get; set; }
-		public Handler(string eventNameName, bool playThenDisabled = false)
+		public Handler(string eventName, bool playThenDisabled = false)
 		{
-			EventName = eventNameName;
+			EventName = eventName;
 			PlayThenDisabled = playThenDisabled;
 		}
-		public Handler(Events eventNameName, bool playThenDisabled = false)
+		public Handler(Events eventName, bool playThenDisabled = false)
 		{
-			EventName = eventNameName.ToString();
+			EventName = eventName.ToString();
 			PlayThenDisabled = playThenDisabled;
 		}
 	}

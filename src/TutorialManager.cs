@@ -38,15 +38,15 @@ public class TutorialManager : MonoBehaviour
 		Singleton<SoundManager>.Instance.globalSoundsVolume = GameManager.Data.settings.sound;
 		Singleton<SoundManager>.Instance.RegisterAudio(music, AudioType.Music);
 		// Tagged scene objects override the inspector entrance and exit when present.
-		GameObject gameObject = GameObject.FindGameObjectWithTag("Respawn");
-		if (gameObject != null)
+		GameObject entranceObject = GameObject.FindGameObjectWithTag("Respawn");
+		if (entranceObject != null)
 		{
-			this.entrance = gameObject;
+			this.entrance = entranceObject;
 		}
-		GameObject gameObject2 = GameObject.FindGameObjectWithTag("Finish");
-		if (gameObject2 != null)
+		GameObject exitObject = GameObject.FindGameObjectWithTag("Finish");
+		if (exitObject != null)
 		{
-			this.exit = gameObject2;
+			this.exit = exitObject;
 		}
 		CameraFollow.sceneInstance.SetPosition(this.entrance.transform.position);
 		// The first spawn uses the respawn path, so it also resets the dead and canRespawn flags.
@@ -114,9 +114,9 @@ public class TutorialManager : MonoBehaviour
 	{
 		this.dead = false;
 		this.canRespawn = false;
-		GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(ISSingleton<GameManager>.Instance.FindSkinViewDataById(GameManager.Data.main.skinId).prefab);
-		gameObject.transform.position = this.entrance.transform.position;
-		CameraFollow.sceneInstance.SetTarget(gameObject.transform);
+		GameObject player = Instantiate(ISSingleton<GameManager>.Instance.FindSkinViewDataById(GameManager.Data.main.skinId).prefab);
+		player.transform.position = this.entrance.transform.position;
+		CameraFollow.sceneInstance.SetTarget(player.transform);
 	}
 
 	[Messenger.Handler(Events.OnLevelEnded, false)]

@@ -36,7 +36,7 @@ public class LevelManager : MonoBehaviour
 	[Messenger.Handler(Events.OnLevelEnded)]
 	private void OnLevelEnded()
 	{
-		MyAnalytics.CustomEvent("Progress/LevelCompleted", new Dictionary<string, object>
+		MyAnalytics.CustomEvent(MyAnalytics.ProgressLevelCompleted, new Dictionary<string, object>
         {
             { "level_id", GameManager.Instance.currentLevelId }
         });

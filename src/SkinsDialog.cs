@@ -184,7 +184,7 @@ public class SkinsDialog : Dialog
 
         Messenger.Invoke(Events.OnPlayerSkinSelected);
 
-        MyAnalytics.CustomEvent("Main/SkinSelected", new Dictionary<string, object> { { "skin_id", skinViewData.id } });
+        MyAnalytics.CustomEvent(MyAnalytics.MainSkinSelected, new Dictionary<string, object> { { "skin_id", skinViewData.id } });
     }
 
     public void OnBuySkinClicked()

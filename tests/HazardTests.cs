@@ -1,4 +1,4 @@
-// J15-J19: detectors, turrets, mines and boxes, bombs and the static laser, driven by the frame loop.
+// Detectors, turrets, mines and boxes, bombs and the static laser, driven by the frame loop.
 using System;
 using System.Collections.Generic;
 using System.Linq;

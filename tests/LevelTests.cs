@@ -1,4 +1,4 @@
-// Story levels (J3 to J6): entering a level, running through it, death and respawn, results, tutorial.
+// Story levels: entering a level, running through it, death and respawn, results, tutorial.
 using System.Collections.Generic;
 using System.Linq;
 using CnControls;

@@ -1,4 +1,4 @@
-// J8, J9, J10, J14: pause, help, settings and exit dialogs, and the builders the menu tests share.
+// Pause, help, settings and exit dialogs, and the builders the menu tests share.
 using Newtonsoft.Json;
 using UnityEngine;
 using UnityEngine.Advertisements;

@@ -2,7 +2,7 @@ using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
 
-/// <summary>J21 messages, dialogs and toasts.</summary>
+/// <summary>Messages, dialogs and toasts.</summary>
 public class MessageTests
 {
 	public class Listener : MonoBehaviour

@@ -1,4 +1,4 @@
-// J20: level props.
+// Level props.
 using System.Linq;
 using UnityEngine;
 using Xunit;

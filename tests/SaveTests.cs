@@ -4,7 +4,7 @@ using System.IO;
 using UnityEngine;
 using Xunit;
 
-/// <summary>J23 saves.</summary>
+/// <summary>Saves.</summary>
 public class SaveTests
 {
 	[Fact]

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-/// <summary>J22 sound.</summary>
+/// <summary>Sound.</summary>
 public class SoundTests
 {
 	static AudioSource Source(AudioType type)

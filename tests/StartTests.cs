@@ -5,7 +5,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>J1 start and J2 scene change.</summary>
+/// <summary>The start and scene changes.</summary>
 public class StartTests
 {
 	static string Coins() => GameObject.Find("Coins").GetComponent<Text>().text;

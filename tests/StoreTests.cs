@@ -1,4 +1,4 @@
-// J11, J12, J13: skins and store, rewarded coins, cloud saves.
+// Skins and store, rewarded coins, cloud saves.
 using System.Linq;
 using GooglePlayGames;
 using UnityEngine;

@@ -90,9 +90,7 @@ public class Respawner : MonoBehaviour {
         var newPlayer = Instantiate(playerPrefab);
         newPlayer.transform.position = currentPlayer.transform.position;
         newPlayer.transform.eulerAngles = currentPlayer.transform.eulerAngles;
-        if (currentPlayer != null) {
-            Destroy(currentPlayer);
-        }
+        Destroy(currentPlayer);
         currentPlayer = newPlayer;
         SceneSingleton<CameraFollow>.sceneInstance.SetTarget(currentPlayer.transform);
     }
